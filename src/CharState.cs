@@ -573,7 +573,7 @@ public class CharState : MonoBehaviour {
 		int posY = 0;
 		if(LevelController.level.GetGameMode() == DLevel.GameMode.Protect){
 			CharAttack cAttack = GetComponent<CharAttack>();
-			if(cAttack.typeAttack == CharAttack.TypeAttack.None || cAttack.typeAttack == CharAttack.TypeAttack.Near){
+			if(cAttack.typeAttack == CharAttack.TypeAttack.None || cAttack.typeAttack == CharAttack.TypeAttack.Melee){
 				posY = Random.Range(0, -20);
 				transform.position = new Vector3(posX, posY, posY / 100f);
 				return;

@@ -152,8 +152,8 @@ public class UIController : MonoBehaviour
 
 	public void BtnPlayMissionListener ()
 	{
-		// Only acts from Init, so a repeated tap after the state changes does nothing.
-		if (GameController.instance.state == GameController.State.Init)
+		// Only acts from Mission (the briefing), so a repeated tap after the state changes does nothing.
+		if (GameController.instance.state == GameController.State.Mission)
 		{
 			MusicManager.instance.PlayAudio(MusicManager.instance.touchAudio);
 			GameController.instance.state = GameController.State.Play;
