@@ -29,9 +29,11 @@ public class tk2dUIItem : MonoBehaviour {
 		SimulateRelease();
 	}
 
-	// A button answers only while its object is active in the hierarchy and the item is enabled.
+	// A button answers only while its object is active in the hierarchy and the item is enabled; a touch also
+	// needs the object's collider, where it has one, to be on.
 	bool IsTouchable() {
-		return gameObject.activeInHierarchy && enabled;
+		Collider box = GetComponent<Collider>();
+		return gameObject.activeInHierarchy && enabled && (box == null || box.enabled);
 	}
 }
 
