@@ -268,6 +268,8 @@ public class MainSceneTests {
 			Assert.False(Level(i).GetComponent<BoxCollider>().enabled);
 			Assert.EndsWith("_deactive", Sprite(Level(i)));
 		}
+		Level(1).GetComponent<tk2dUIItem>().SimulateClick();
+		Assert.False(Goes("Ingame"));
 		// An open popup stops the map.
 		main.controller.btShop.SimulateClick();
 		Level(0).GetComponent<tk2dUIItem>().SimulateClick();
