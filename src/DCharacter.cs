@@ -317,9 +317,10 @@ public class DCharacter
 	}
 	
 	/// <summary>
-	/// Only a matching set sets the flag. When ring1 is equipped, ring2 is not checked here.
+	/// Decided afresh from what is worn, as LoadData does: ring1 is tried first, then ring2.
 	/// </summary>
 	public bool isFullSetEquipment () {
+		isFullSet = false;
 		if (armor != null && helmet != null) {
 			if (ring1 != null) {
 				if ((armor.GetSetEquipment() == (helmet.GetSetEquipment())) && ((helmet.GetSetEquipment() == ring1.GetSetEquipment()))) {
@@ -327,7 +328,8 @@ public class DCharacter
 					fullsetTypeBonus = armor.GetSetEquipment().GetTypeBonus();
 					fullsetBonus = armor.GetSetEquipment().GetNumeralBonus();
 				}
-			} else {
+			}
+			if (!isFullSet) {
 				if (ring2 != null) {
 					if ((armor.GetSetEquipment() == (helmet.GetSetEquipment())) && ((helmet.GetSetEquipment() == ring2.GetSetEquipment()))) {
 						isFullSet = true;

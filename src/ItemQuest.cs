@@ -21,7 +21,7 @@ public class ItemQuest : MonoBehaviour
 	}
     /// <summary>
     /// Claim is enabled once the current count reaches the required count. Reward icon is gold for
-    /// GOLD and jewel for any other reward type.
+    /// MONEY and jewel for any other reward type.
     /// </summary>
     public void LoadQuestInfo(DQuest quest)
     {
@@ -41,7 +41,7 @@ public class ItemQuest : MonoBehaviour
         DFunction.SetText(txtDescription, quest.GetDescription());
         DFunction.SetText(txtMoneyReward, "" + quest.GetNumeralReward());
         typeReward = quest.GetTypeReward();
-        if (typeReward == DataManager.TypeReward.GOLD)
+        if (typeReward == DataManager.TypeReward.MONEY)
         {
             DFunction.SetSprite(iconMoney, "icon_gold",gameObject);
         }
@@ -52,7 +52,7 @@ public class ItemQuest : MonoBehaviour
       
         // These two quest types show both the count and the target one lower. For example, count 3
         // of 5 is shown as 2/4. A count of 0 stays 0 in the text, but the bar gets -1.
-        if (quest.GetTypeQuest() == DataManager.TypeQuest.SELL_UNIT || quest.GetTypeQuest() == DataManager.TypeQuest.UPGRADE_SET_EQUIPMENT)
+        if (quest.GetTypeQuest() == DataManager.TypeQuest.UNLOCK_UNIT || quest.GetTypeQuest() == DataManager.TypeQuest.UPGRADE_SET_EQUIPMENT)
         {
             DFunction.SetText(txtProcess, ((numeral > 0 ? numeral-1: numeral)) + "/" + (quest.GetNumeralRequire() - 1));
             process.LoadProcess(numeral - 1, quest.GetNumeralRequire() - 1, false);
