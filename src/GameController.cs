@@ -235,11 +235,10 @@ public class GameController : DoorManager
 	IEnumerator WaitPopupLevelUp (){
 		yield return new WaitForSeconds(2);
 		UIController.instance.HideAnimationLevelUp();
-		// Freezes gameplay while the skill popup is shown. EndUpSkillLevel sets the time scale
-		// back to 1.
-		Time.timeScale = 0;
 		if(UIController.instance.ShowPopupSkillLevelUp()){
-		
+			// Freezes gameplay while the skill popup is shown. EndUpSkillLevel sets the time scale
+			// back to 1.
+			Time.timeScale = 0;
 		}else{
 			// No skill popup was shown, so the pending exp is applied here and any deferred result
 			// resumes.
