@@ -27,8 +27,8 @@ public class PopupUpgrade : Popup {
 
 	public void ShowGunUpgrade (DWeapon gun) {
 		ShowPopup (new Vector3 (0, 0, transform.gameObject.transform.position.z));
-		// Below level 10 the cost shown and charged is gold; from level 10 it is the jewel price.
-		if (gun.GetCurrentLv () < 10) {
+		// Up to level 10 the cost shown and charged is gold; above level 10 it is the jewel price.
+		if (gun.GetCurrentLv () <= 10) {
 			LoadInfoGun (gun.GetSpriteName (), 	gun.GetCurrentLv (), gun.GetDamage (), gun.GetDamageAtNextLv () - gun.GetDamage (), gun.GetMoneyNeedUpgrade ());
 		} else {
 			LoadInfoGun (gun.GetSpriteName (), 	gun.GetCurrentLv (), gun.GetDamage (), gun.GetDamageAtNextLv () - gun.GetDamage (), gun.GetJewelNeedUpgrade ());
@@ -59,7 +59,7 @@ public class PopupUpgrade : Popup {
 	}
 
 	public void LoadInfo (DWeapon gun) {
-		if (gun.GetCurrentLv () < 10) {
+		if (gun.GetCurrentLv () <= 10) {
 			LoadInfoGun (gun.GetSpriteName (), 	gun.GetCurrentLv (), gun.GetDamage (), gun.GetDamageAtNextLv () - gun.GetDamage (), gun.GetMoneyNeedUpgrade ());
 		} else {
 			LoadInfoGun (gun.GetSpriteName (), 	gun.GetCurrentLv (), gun.GetDamage (), gun.GetDamageAtNextLv () - gun.GetDamage (), gun.GetJewelNeedUpgrade ());
@@ -126,9 +126,9 @@ public class PopupUpgrade : Popup {
 			DFunction.SetText (txtNextNumeral, "" + nextNumeral);
 			DFunction.SetText (txtGoldNeed, "" + goldNeed);
 
-			// Levels 10 to 19 are paid in jewels, lower levels in gold; goldNeed already holds the
+			// Levels 11 to 19 are paid in jewels, lower levels in gold; goldNeed already holds the
 			// matching price.
-			if (currentLevel >= 10) {
+			if (currentLevel > 10) {
 				isNeedJewel = true;
 				moneyHave = DataManager.character.GetJewel ();
 
