@@ -292,7 +292,8 @@ public class MainCharacter : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The teammate buttons answer only while enabled; the tutorial switches them off and on.
+	/// The teammate buttons answer only while enabled; the tutorial switches them off and on, and
+	/// switching on lets each unlocked unit be called at once.
 	/// </summary>
 	public void DisableSumonedUnit(){
 		foreach(UIButtonTeammate button in UIController.instance.arrTeammateUI){
@@ -303,6 +304,7 @@ public class MainCharacter : MonoBehaviour {
 	public void EnableSumonedUnit(){
 		foreach(UIButtonTeammate button in UIController.instance.arrTeammateUI){
 			DFunction.EnableClickButton(button.uiItem);
+			button.SetCanToCall(DataManager.unitManager.GetUnitById(button.id).GetCurrentLv() > 0);
 		}
 	}
 	#endregion
