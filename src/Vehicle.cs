@@ -37,9 +37,9 @@ public class Vehicle : MonoBehaviour
 	
 	void Update()
 	{
-		// Movement only happens during play, so the vehicle halts without extra checks when play
-		// stops.
-		if (GameController.instance.state == GameController.State.Play) {
+		// Movement only happens during play and while the vehicle lives, so a wreck neither rolls
+		// on nor reaches the goal.
+		if (GameController.instance.state == GameController.State.Play && state != State.Die) {
 			GameObject ahead = TargetFinder.CheckAhead(transform.position, range, 1, tag);
 			// A blocking object within range ahead stops the vehicle and its move sound until the
 			// way clears.

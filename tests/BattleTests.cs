@@ -236,20 +236,33 @@ public class BattleTests {
 		Assert.True(vehicle.transform.position.x >= Game.goalVehicle.transform.position.x);
 	}
 
+	// The vehicle dies within what it would roll to its goal in the 3 seconds before GameOver.
 	[Theory]
 	[InlineData(3)]
 	[InlineData(5)]
 	public void TheVehiclesOrTheBarriersDeathLoses(int level) {
 		Fresh();
+		PlayerPrefs.SetInt("curLevel", level);
+		DataManager.Reload();
 		BattleScene.Load(level);
 		BattleScene.Play();
 		GameObject guard = level == 3 ? Game.vehicle.gameObject : Game.barrier;
 		Assert.True(guard.activeSelf);
+		if (level == 3) {
+			guard.transform.position = Game.goalVehicle.transform.position - new Vector3(100f, 0f, 0f);
+		}
+		int frontier = DataManager.levelManager.GetCurrentLevel().GetLevel();
+		int stars = DataManager.levelManager.GetTotalStar();
+		int money = DataManager.character.GetMoney();
 		guard.SendMessage("Attacked", new int[] { 100000, -2 });
 		EngineHost.Run(2.9f);
 		Assert.Equal(S.Play, Game.state);
 		Assert.True(EngineHost.RunUntil(() => UI.popupLose.activeSelf, 3f));
 		Assert.Equal(S.GameOver, Game.state);
+		Assert.False(UI.popupWin.activeSelf);
+		Assert.Equal(frontier, DataManager.levelManager.GetCurrentLevel().GetLevel());
+		Assert.Equal(stars, DataManager.levelManager.GetTotalStar());
+		Assert.Equal(money + Game.GetEarnMoney() / 2, DataManager.character.GetMoney());
 	}
 
 	[Fact]
