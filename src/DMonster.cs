@@ -1,5 +1,6 @@
 /// <summary>
 /// A monster's stats at level 1; hp, atk, exp and money grow by their step for each level above 1.
+/// Exp and money are raised by the hero's exp and money bonuses, cut to int.
 /// </summary>
 public class DMonster {
 
@@ -38,11 +39,11 @@ public class DMonster {
 	}
 
 	public int GetExp(int level) {
-		return baseExp + stepExp * (level - 1);
+		return (int)((baseExp + stepExp * (level - 1)) * (1 + DataManager.character.GetBonusExp()));
 	}
 
 	public int GetMoney(int level) {
-		return baseMoney + stepMoney * (level - 1);
+		return (int)((baseMoney + stepMoney * (level - 1)) * (1 + DataManager.character.GetBonusMoney()));
 	}
 
 	public float GetDelay() {

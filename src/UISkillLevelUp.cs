@@ -45,9 +45,9 @@ public class UISkillLevelUp : MonoBehaviour {
 				switch(i)
 				{
 				case 0:
-					// Handlers are added on every Show and never removed, so after several
-					// level-ups one tap runs PlusSkill more than once. isUpSkill limits this to
-					// one upgrade.
+					// Handlers are added on every Show and never removed, so a slot may hold
+					// several, or one from a showing where it offered a skill. isUpSkill limits a
+					// tap to one upgrade, and PlusSkill ignores a slot that now shows "None".
 					uiItems[i].OnClick += ButtonPlus1Listener;
 					break;
 				case 1:
@@ -86,7 +86,7 @@ public class UISkillLevelUp : MonoBehaviour {
 	private void PlusSkill(int slot)
 	{
 		// The first tap wins; later taps are ignored until the next Show resets the flag.
-		if (!isUpSkill)
+		if (!isUpSkill && skills[slot] != null)
 		{
 			MusicManager.instance.PlayAudio(MusicManager.instance.touchAudio);
 			isUpSkill = true;

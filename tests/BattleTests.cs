@@ -352,9 +352,31 @@ public class BattleTests {
 		Assert.Equal(S.Play, Game.state);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(2, character.GetLv());
-		Assert.Equal(0, character.GetCurrentExp());
+		// Wisdom, maxed at +25 %, made the kill's 5 exp 6.
+		Assert.Equal(1, character.GetCurrentExp());
 		int[] gains = { character.GetHp() - 500, character.GetDef() - 5, character.GetEnergy() - 100 };
 		Assert.Equal(open.Select(id => id == offered[0].GetId() ? (int)offered[0].GetNumeralBonus() : 0), gains);
+
+		// Two skills are left to offer: the third slot shows "None" and takes no tap.
+		while (offered[1].UpSkillLv()) {
+		}
+		character.PlushCurrentExp(character.GetExpToUpLevel() - character.GetCurrentExp() - 1);
+		Kill(Zombie(1, 1, 1000f));
+		EngineHost.Run(2.6f);
+		Assert.Equal("None", UI.uiSkillLevelUp.textInfos[2].text);
+		UI.uiSkillLevelUp.uiItems[2].SimulateClick();
+		EngineHost.Run(0.3f);
+		Assert.Equal(S.LevelUp, Game.state);
+		UI.uiSkillLevelUp.uiItems[0].SimulateClick();
+		EngineHost.Run(0.3f);
+		Assert.Equal(S.Play, Game.state);
+		Assert.Equal(1f, Time.timeScale);
+
+		// Wisdom's and Greed's +25 % raise a level-21 zombie's 25 exp and 23 money, cut to int.
+		CharState zombie = Zombie(1, 21, 1000f);
+		int exp = Game.GetEarnExp(), money = Game.GetEarnMoney();
+		Kill(zombie);
+		Assert.Equal(new[] { 31, 28 }, new[] { Game.GetEarnExp() - exp, Game.GetEarnMoney() - money });
 	}
 
 	[Fact]
