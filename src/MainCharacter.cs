@@ -101,7 +101,7 @@ public class MainCharacter : MonoBehaviour {
 			int slot = i + 1;
 			btnGuns[i].OnClick += delegate { Shot(slot); };
 			btnGuns[i].OnDown += delegate { PressGun(slot); };
-			btnGuns[i].OnRelease += EndTouchedGun;
+			btnGuns[i].OnRelease += delegate { if(slotSpecialGun == slot){ EndTouchedGun(); } };
 		}
 
 		if(idGunInHand != 0){
@@ -202,8 +202,8 @@ public class MainCharacter : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts the laser (12) or the flame (13) of that slot; it runs until the button is released
-	/// or energy runs short (EndTouchedGun).
+	/// Starts the laser (12) or the flame (13) of that slot; it runs until that slot's button is
+	/// released or energy runs short (EndTouchedGun).
 	/// </summary>
 	public void PressGun(int slot){
 		DWeapon weapon = DataManager.character.GetWeapon(slot);

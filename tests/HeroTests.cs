@@ -130,6 +130,9 @@ public class HeroTests {
 		Assert.True(Hero.effectSpecialGun.isLazeShowed);
 		Assert.Equal(2 * laser.GetEnergy(), Hero.energy);
 		Assert.Equal(hp - laser.GetDamage() / 2, zombie.hp);
+		// Another gun tapped while the laser is held leaves the laser on.
+		Tap(1);
+		Assert.True(Hero.effectSpecialGun.isLazeShowed);
 		Assert.True(EngineHost.RunUntil(() => !Hero.effectSpecialGun.isLazeShowed, 15f));
 		Assert.True(Hero.energy < laser.GetEnergy());
 		Assert.True(zombie.hp < hp - 3 * (laser.GetDamage() / 2));
