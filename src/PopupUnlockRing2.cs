@@ -32,6 +32,7 @@ public class PopupUnlockRing2 : Popup {
 
 	void UnlockListener () {
 		MusicManager.instance.PlayAudio (MusicManager.instance.buyAudio);
+		DFunction.DisableClickButton (btUnlock);
 		ResourceBar.instance.MinusJewel (DataManager.character.GetPriceUnlockRing2 ());
 		EquipmentController.instance.UnlockRing2 ();
 		// Closing is deferred; Update polls WaitToClose until more than three seconds have passed

@@ -157,7 +157,7 @@ public class EquipmentTests {
 
 	[Fact]
 	public void J6_UpgradeChargesOnceAndRing2UnlocksForJewels() {
-		Open(() => { hero.PlusMoney(1000); hero.PlusJewel(60); });
+		Open(() => { hero.PlusMoney(1000); hero.PlusJewel(120); });
 		DWeapon pistol = DataManager.weaponManager.GetWeaponById(1);
 		int price = pistol.GetMoneyNeedUpgrade();
 		Tap(eq.btUpgrade);
@@ -172,7 +172,9 @@ public class EquipmentTests {
 		Tap(rings[1]);
 		Assert.True(Popup.isShowingPopup);
 		Tap(eq.popupUnlockRing2.btUnlock);
-		Assert.Equal(60 - hero.GetPriceUnlockRing2(), hero.GetJewel());
+		// A second tap before the popup closes charges nothing.
+		Tap(eq.popupUnlockRing2.btUnlock);
+		Assert.Equal(120 - hero.GetPriceUnlockRing2(), hero.GetJewel());
 		Assert.True(hero.GetUnlockRing2());
 		Assert.Equal(EquipmentController.TypeItem.ITEM_EQUIP, rings[1].typeItem);
 	}
