@@ -65,6 +65,8 @@ public class EffectSpecialGun : MonoBehaviour {
 
 	public void EndShot(){
 
+		// Ends the running ticks too, so a quick second press does not leave two loops running.
+		StopAllCoroutines();
 
 		if(isLazeShowed){
 			isLazeShowed = false;
@@ -78,8 +80,8 @@ public class EffectSpecialGun : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each tick reschedules itself, so the loop ends only when isLazeShowed is cleared or energy
-	/// runs short.
+	/// Each tick reschedules itself, so the loop ends only when EndShot stops it or energy runs
+	/// short.
 	/// </summary>
 	IEnumerator WaitTimeLaze(){
 

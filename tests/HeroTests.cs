@@ -142,5 +142,16 @@ public class HeroTests {
 		Assert.False(Hero.effectSpecialGun.effectLaze.gameObject.activeSelf);
 		button.SimulateRelease();
 		Assert.Equal(1, Hero.arrGun[11, 0]);
+
+		// Released and pressed again within a tick, the laser burns once every 0.5 s, not twice.
+		Hero.energy = DataManager.character.GetEnergy();
+		button.SimulateDown();
+		EngineHost.Run(0.2f);
+		button.SimulateRelease();
+		EngineHost.Run(0.2f);
+		button.SimulateDown();
+		hp = zombie.hp;
+		EngineHost.Run(2.05f);
+		Assert.Equal(hp - 4 * (laser.GetDamage() / 2), zombie.hp);
 	}
 }

@@ -66,6 +66,15 @@ namespace UnityEngine {
 			c.Step();
 			return c;
 		}
+
+		/// <summary>Ends every routine this behaviour started.</summary>
+		public void StopAllCoroutines() {
+			foreach (var c in EngineHost.routines.ToArray()) {
+				if (c.owner == this) {
+					c.Stop();
+				}
+			}
+		}
 	}
 
 	public class YieldInstruction {
@@ -82,7 +91,7 @@ namespace UnityEngine {
 	/// <summary>A running routine. It waits a frame on null (or anything unknown), scaled time on WaitForSeconds,
 	/// runs a yielded IEnumerator inside itself and waits for a yielded Coroutine to end.</summary>
 	public sealed class Coroutine : YieldInstruction {
-		readonly MonoBehaviour owner;
+		internal readonly MonoBehaviour owner;
 		readonly List<IEnumerator> stack = new List<IEnumerator>();
 		int frame;
 		double until;
@@ -130,7 +139,7 @@ namespace UnityEngine {
 			}
 		}
 
-		void Stop() {
+		internal void Stop() {
 			done = true;
 			EngineHost.routines.Remove(this);
 		}
