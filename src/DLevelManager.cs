@@ -43,7 +43,8 @@ public class DLevelManager
 		// The counter stops at the last level, so curLevel never goes past levels.Count.
 		if (curLevel == levels.Count)
 		{
-			isFinishGame = DataManager.GetIntData("m_finishgame", 1);
+			isFinishGame = 1;
+			DataManager.SetIntData("m_finishgame", isFinishGame);
 			return;
 		}
 		curLevel++;

@@ -94,6 +94,14 @@ public class DataTests
 		Assert.Equal(baseLead + (int)c.GetRing1().GetNumeralBonus(), c.GetLeadership());
 		Assert.Equal(DataManager.TypeBonus.ENERGY, c.GetRing2().GetTypeBonus());
 		Assert.Equal(baseEnergy + (int)c.GetRing2().GetNumeralBonus(), c.GetEnergy());
+
+		// Clearing the last level marks the game finished, and that is kept too.
+		PlayerPrefs.SetInt("curLevel", 60);
+		DataManager.Reload();
+		Assert.False(DataManager.levelManager.IsFinishGame());
+		DataManager.levelManager.NextLevel();
+		DataManager.Reload();
+		Assert.True(DataManager.levelManager.IsFinishGame());
 	}
 
 	[Fact]
