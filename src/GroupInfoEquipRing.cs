@@ -51,9 +51,11 @@ public class GroupInfoEquipRing : MonoBehaviour {
 				DFunction.SetSprite (spriteIconMoney, "icon_gold", this.gameObject);
 			}
 		} else {
-			// Owned items show the upgrade cost here, but the price and money icon stay in
-			// whatever visibility and sprite the previous item left them at level 1.
+			// Owned items show the gold upgrade cost; the max-level branch below hides it again.
+			txtPrice.gameObject.SetActive(true);
+			spriteIconMoney.gameObject.SetActive(true);
 			DFunction.SetText(txtPrice, "" + equip.GetMoneyUpgrade());
+			DFunction.SetSprite (spriteIconMoney, "icon_gold", this.gameObject);
 		}
 		if (equip.GetCurrentLv() > 1) {
 			if (equip.GetCurrentLv() < equip.GetMaxLv()) {

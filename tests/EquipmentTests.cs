@@ -114,7 +114,13 @@ public class EquipmentTests {
 
 	[Fact]
 	public void J5_SlotsShowTheHeroAndAGunIsBoughtEquippedAndUnequipped() {
-		Open(() => hero.PlusMoney(5000));
+		Open(() => {
+			hero.PlusMoney(5000);
+			DataManager.equipmentManager.GetRingById(2).Buy();
+			DEquipment maxed = DataManager.equipmentManager.GetRingById(3);
+			while (maxed.Buy() || maxed.Upgrade()) {
+			}
+		});
 		Assert.Equal(new[] { 1, -1, -1 }, guns.Select(s => s.idItem));
 		Assert.Equal(EquipmentController.TypeItem.ITEM_LOCK, rings[1].typeItem);
 		Assert.Equal("gun_1", HeroGun());
@@ -141,6 +147,17 @@ public class EquipmentTests {
 		Tap(Item(3));
 		Assert.True(ScreenScene.Shown(eq.groupInfoEquipment));
 		Assert.Equal("char_body_3", eq.hero.skeleton.GetAttachment("char_body"));
+
+		// The ring panel, reused: an owned ring shows its gold upgrade cost after a jewel-priced and a maxed one.
+		Tap(rings[0]);
+		Tap(Item(6));
+		Assert.Equal("icon_jewel", eq.groupInfoRing.spriteIconMoney.spriteName);
+		Tap(Item(3));
+		Assert.False(ScreenScene.Shown(eq.groupInfoRing.txtPrice));
+		Tap(Item(2));
+		Assert.True(ScreenScene.Shown(eq.groupInfoRing.txtPrice) && ScreenScene.Shown(eq.groupInfoRing.spriteIconMoney));
+		Assert.Equal("icon_gold", eq.groupInfoRing.spriteIconMoney.spriteName);
+		Assert.Equal("" + DataManager.equipmentManager.GetRingById(2).GetMoneyUpgrade(), eq.groupInfoRing.txtPrice.text);
 
 		Tap(guns[1]);
 		Tap(eq.btUnequip);
