@@ -157,5 +157,6 @@ public class LevelPack : MonoBehaviour {
 	public void Hide()
 	{
 		transform.localScale = new Vector3(0,0, 1);
+		isUpScale = false;
 	}
 }

@@ -244,7 +244,11 @@ public class MainSceneTests {
 		// Pack 5 is the last; the packs before it can be shown, none after.
 		Assert.False(main.controller.btNextPack.gameObject.activeSelf);
 		main.controller.btPrevPack.SimulateClick();
+		EngineHost.Run(0.25f);
 		main.controller.btPrevPack.SimulateClick();
+		// A level still growing in the pack left stays hidden until its turn in the new one.
+		EngineHost.Run(0.05f);
+		Assert.Equal(0f, Level(2).transform.localScale.x);
 		EngineHost.Run(2f);
 		Assert.Equal("map3", Sprite(main.parentPack.pack));
 		Assert.Equal(25, Level(0).level);
