@@ -38,17 +38,18 @@ public class AuraEffect : MonoBehaviour {
 		isScale = true;
 		gameObject.transform.localScale = oldScale;
 
-		StartCoroutine(WaitEffect());
 		isZoomIn = true;
+		StartCoroutine(WaitEffect());
 	}
 
 	public void StopScale(){
 		isScale = false;
+		StopAllCoroutines();
 	}
 
 	/// <summary>
 	/// Each pass moves the scale by distance (scaleMax - scaleMin) over 1/speed seconds, then
-	/// reverses. StopScale ends the loop on the next frame.
+	/// reverses. StopScale ends the loop at once.
 	/// </summary>
 	IEnumerator WaitEffect(){
 		float i = 0.0f;
@@ -60,7 +61,7 @@ public class AuraEffect : MonoBehaviour {
 		float rate = isZoomIn ? 1.0f / speedZoomIn : 1.0f / speedZoomOut;
 		while (i < 1.0f)
 		{
-			i += Time.deltaTime * rate;
+			i = Mathf.Min(i + Time.deltaTime * rate, 1.0f);
 			if(isZoomIn){
 				if(gameObject.activeSelf){
 					gameObject.transform.localScale = new Vector3(currentX - distance * i, currentY - distance * i, currentZ);

@@ -705,7 +705,7 @@ public class CharState : MonoBehaviour {
 				StartCoroutine(CountTimeProcess(targerLong, spriteProcess, speed));
 			}
 		}else{ //Tru
-			if(spriteProcess.ClipRect.width + speed < targerLong){
+			if(spriteProcess.ClipRect.width - speed < targerLong){
 				spriteProcess.ClipRect = new Rect(0, 0, targerLong, 1);
 			}else{
 				spriteProcess.ClipRect = new Rect(0, 0, spriteProcess.ClipRect.width - speed, 1);

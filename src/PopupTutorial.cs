@@ -94,6 +94,7 @@ public class PopupTutorial : MonoBehaviour {
 				// The second call overwrites the first on iconStep, so only "icon_energy" is
 				// shown.
 				DFunction.SetSprite(iconStep, "icon_energy", gameObject);
+				iconStep.gameObject.transform.localScale = new Vector3(1, 1, 1);
 				flag.transform.localScale = new Vector3(1, 1, 1);
 				DFunction.SetText(txtDescription, "You need power to use guns. You can check requirepower each gun on their icon");
 				haunt.SetActive(true);

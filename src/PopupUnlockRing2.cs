@@ -36,7 +36,8 @@ public class PopupUnlockRing2 : Popup {
 		ResourceBar.instance.MinusJewel (DataManager.character.GetPriceUnlockRing2 ());
 		EquipmentController.instance.UnlockRing2 ();
 		// Closing is deferred; Update polls WaitToClose until more than three seconds have passed
-		// on the timer.
+		// since the unlock.
+		timer.StartTimer ();
 		isWaitToClose = true;
 	}
 
@@ -49,7 +50,6 @@ public class PopupUnlockRing2 : Popup {
 	}
 
 	public override void BtCloseListener () {
-		// Restarting the timer here is what the next unlock's three-second delay is measured from.
 		timer.StartTimer ();
 		isWaitToClose = false;
 		base.BtCloseListener ();

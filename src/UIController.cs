@@ -167,9 +167,7 @@ public class UIController : MonoBehaviour
 			// and begins the battle.
 			args.Add("position", new Vector3(startText.transform.position.x, 0 , startText.transform.position.z));
 			args.Add("time", 1.0f);
-			// iTween reads the key "easetype", so this "easytype" entry is not used and the
-			// default ease applies.
-			args.Add("easytype", iTween.EaseType.easeOutBack);
+			args.Add("easetype", iTween.EaseType.easeOutBack);
 			args.Add("oncomplete", "OnCompleteStartText");
 			args.Add("oncompletetarget", gameObject);
 			// Keeps the tween moving even when timeScale is 0.

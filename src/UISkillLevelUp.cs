@@ -45,15 +45,18 @@ public class UISkillLevelUp : MonoBehaviour {
 				switch(i)
 				{
 				case 0:
-					// Handlers are added on every Show and never removed, so a slot may hold
-					// several, or one from a showing where it offered a skill. isUpSkill limits a
-					// tap to one upgrade, and PlusSkill ignores a slot that now shows "None".
+					// Each Show removes the slot's handler before adding it, so a slot holds one; it
+					// stays from a showing where it offered a skill, and PlusSkill ignores a slot
+					// that now shows "None". isUpSkill limits a showing to one upgrade.
+					uiItems[i].OnClick -= ButtonPlus1Listener;
 					uiItems[i].OnClick += ButtonPlus1Listener;
 					break;
 				case 1:
+					uiItems[i].OnClick -= ButtonPlus2Listener;
 					uiItems[i].OnClick += ButtonPlus2Listener;
 					break;
 				case 2:
+					uiItems[i].OnClick -= ButtonPlus3Listener;
 					uiItems[i].OnClick += ButtonPlus3Listener;
 					break;
 				}

@@ -34,10 +34,12 @@ public class WarningEffect : MonoBehaviour {
 
 	public void StartWarning(){
 		
-		// A new call during a blink only resets the count, so a second coroutine is never started.
+		// A new call during a blink only resets the count; a new blink first ends any old one still
+		// waiting, so two never run.
 		if(count <= 0)
 		{
 			count = 6;
+			StopAllCoroutines();
 			StartCoroutine(WaitShowWarning());
 		}else{
 			count = 6;
