@@ -229,14 +229,14 @@ public class DCharacter
 		}
 		
 		if (isFullSet) {
-			CalNumaral(fullsetTypeBonus, fullsetBonus);
+			CalNumeral(fullsetTypeBonus, fullsetBonus);
 		}
 		
 		if (ring1 != null) {
-			CalNumaral(ring1.GetTypeBonus(), ring1.GetNumeralBonus());
+			CalNumeral(ring1.GetTypeBonus(), ring1.GetNumeralBonus());
 		}
 		if (ring2 != null) {
-			CalNumaral(ring2.GetTypeBonus(), ring2.GetNumeralBonus());
+			CalNumeral(ring2.GetTypeBonus(), ring2.GetNumeralBonus());
 		}
 		
 		// Skill ids 1 to 13 must all exist in the skill manager, because each one is looked up
@@ -256,7 +256,7 @@ public class DCharacter
 		tmpAuraDistance += (int)skillManager.GetSkillById(13).GetNumeralBonus();
 		
 		// Skills 8 and 9 lower the increment values instead of raising them, the same way
-		// CalNumaral treats INCR_ENERGY and INCR_LEADERSHIP.
+		// CalNumeral treats INCR_ENERGY and INCR_LEADERSHIP.
 		tmpIncrEnergy -= skillManager.GetSkillById(8).GetNumeralBonus();
 		tmpIncrLeadership -= skillManager.GetSkillById(9).GetNumeralBonus();
 		
@@ -266,53 +266,53 @@ public class DCharacter
 	/// Adds one bonus to the matching tmp stat. Int stats lose the fraction. A type not listed
 	/// changes nothing.
 	/// </summary>
-	private void CalNumaral (DataManager.TypeBonus typebonus, float numaral) {
+	private void CalNumeral (DataManager.TypeBonus typebonus, float numeral) {
 		if (typebonus == DataManager.TypeBonus.DEF) {
-			tmpDef += (int)numaral; 
+			tmpDef += (int)numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.HP) {
-			tmpHp += (int)numaral;
+			tmpHp += (int)numeral;
 		}
 		
 		if (typebonus == DataManager.TypeBonus.LEADERSHIP) {
-			tmpLeadership += (int)numaral; 
+			tmpLeadership += (int)numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.ENERGY) {
-			tmpEnergy += (int)numaral; 
+			tmpEnergy += (int)numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.INCR_ENERGY) {
-			tmpIncrEnergy -= numaral; 
+			tmpIncrEnergy -= numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.INCR_LEADERSHIP) {
-			tmpIncrLeadership -= numaral; 
+			tmpIncrLeadership -= numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.SPEED) {
-			tmpSpeed += (int)numaral; 
+			tmpSpeed += (int)numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.AURA_ATK) {
-			tmpAuraAtk += numaral; 
+			tmpAuraAtk += numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.AURA_HP) {
-			tmpAuraHp += numaral; 
+			tmpAuraHp += numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.AURA_SPEED) {
-			tmpAuraSpd += numaral; 
+			tmpAuraSpd += numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.BONUS_EXP) {
-			tmpBonusExp += numaral; 
+			tmpBonusExp += numeral; 
 		}
 		
 		if (typebonus == DataManager.TypeBonus.BONUS_MONEY) {
-			tmpBonusMoney += numaral; 
+			tmpBonusMoney += numeral; 
 		}
 	}
 	
@@ -365,11 +365,11 @@ public class DCharacter
 	/// </summary>
 	public int GetLoseHp(int damage)
 	{
-		int d = damage - tmpDef;
-		if (d <= 0) {
-			d = 1;
+		int lostHp = damage - tmpDef;
+		if (lostHp <= 0) {
+			lostHp = 1;
 		}
-		return d;
+		return lostHp;
 	}
 	#endregion
 
@@ -404,7 +404,7 @@ public class DCharacter
 	/// At most one level per call: the surplus carries over, even if it already passes the next
 	/// threshold. Returns true when a level was gained.
 	/// </summary>
-	public bool PlushCurrentExp(int exp) {
+	public bool PlusCurrentExp(int exp) {
 		currentExp += exp;
 		int expToUpLevel = GetExpToUpLevel();
 		if (currentExp >= expToUpLevel) {
@@ -544,7 +544,7 @@ public class DCharacter
 		return isUnlockRing2;
 	}
 	
-	public void UnclockRing2 () {
+	public void UnlockRing2 () {
 		isUnlockRing2 = true;
 		DataManager.SetBoolData(prefix + "isunlockedring", isUnlockRing2);
 	}
@@ -750,8 +750,8 @@ public class DCharacter
 	public System.DateTime GetSaveTime () {
 		string stime = DataManager.GetStringData(prefix + "_savetime", null);
 		if (stime != null) {
-			string[] tmp = stime.Split(new char[]{','});
-			return new System.DateTime(int.Parse(tmp[2]), int.Parse(tmp[1]), int.Parse(tmp[0]), 0, 0, 0);
+			string[] dayMonthYear = stime.Split(new char[]{','});
+			return new System.DateTime(int.Parse(dayMonthYear[2]), int.Parse(dayMonthYear[1]), int.Parse(dayMonthYear[0]), 0, 0, 0);
 		} else {
 			System.DateTime date = System.DateTime.Today.AddDays(-1);
 			string save = date.Day + "," + date.Month + "," + date.Year;
@@ -766,9 +766,9 @@ public class DCharacter
 	public void SetSaveTime () {
 		
 		Debug.Log("save date");
-		System.DateTime tmp = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, 0,0,0);
-		this.saveTime = tmp;
-		string save = tmp.Day + "," + tmp.Month + "," + tmp.Year;
+		System.DateTime today = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, 0,0,0);
+		this.saveTime = today;
+		string save = today.Day + "," + today.Month + "," + today.Year;
 		DataManager.SetStringData(prefix + "_savetime", save);
 	}
 	public bool CheckDoneTuTorial() {

@@ -22,7 +22,7 @@ public class DLevelManager
 		{
 			// The pack number is i/12 + 1, so i = 0 to 11 gives pack 1 and i = 12 (level 13) gives
 			// pack 2.
-			DLevel level = new DLevel(i+1, i/12 + 1, DLevel.GameMode.Null);
+			DLevel level = new DLevel(i+1, i/amountLevelInPack + 1, DLevel.GameMode.Null);
 			levels.Add(level);
 		}
 	}
@@ -63,7 +63,7 @@ public class DLevelManager
 	/// </summary>
 	public int GetCurrentPack()
 	{
-		return (curLevel-1) / 12 + 1;
+		return (curLevel-1) / amountLevelInPack + 1;
 	}
 	public List<DLevel> GetListLevel()
 	{
@@ -85,7 +85,7 @@ public class DLevelManager
 	{
 		return countTimeSuccessEscort;
 	}
-	public void PlushCountTimeSuccessEscort()
+	public void PlusCountTimeSuccessEscort()
 	{
 		countTimeSuccessEscort++;
 		DataManager.SetIntData("countTimeSuccessEscort", countTimeSuccessEscort);

@@ -295,7 +295,7 @@ public class EquipmentController : DoorManager {
 	/// PopupUnlockRing2 has taken the jewels; the empty ring 2 slot opens and is selected.
 	/// </summary>
 	public void UnlockRing2 () {
-		DataManager.character.UnclockRing2 ();
+		DataManager.character.UnlockRing2 ();
 		slotRings[1].UnlockRing2 ();
 		slotRings[1].Equip (DataManager.character.GetRing2 (), TypeEquip.RING);
 		SetBorderSelectScrollItem (slotRings[1]);

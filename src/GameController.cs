@@ -212,7 +212,7 @@ public class GameController : DoorManager
 		if(LevelController.level.GetLevel() == DataManager.levelManager.GetCurrentLevel().GetLevel()){
 			DataManager.levelManager.NextLevel();
 			if(LevelController.level.GetGameMode() == DLevel.GameMode.Protect){
-				DataManager.levelManager.PlushCountTimeSuccessEscort();
+				DataManager.levelManager.PlusCountTimeSuccessEscort();
 			}
 		}
 		// Money is credited immediately, even when the result screen is deferred by a level-up.
@@ -243,7 +243,7 @@ public class GameController : DoorManager
 			// No skill popup was shown, so the pending exp is applied here and any deferred result
 			// resumes.
 			state = statePre;
-			DataManager.character.PlushCurrentExp(expUpLevel);
+			DataManager.character.PlusCurrentExp(expUpLevel);
 			DataManager.character.PrepareForBattle();
 			if(state == State.GameOver){
 				StartCoroutine(WaitShowLose());
@@ -284,7 +284,7 @@ public class GameController : DoorManager
 		Time.timeScale = 1;
 		yield return new WaitForSeconds(0.2f);
 		UIController.instance.HidePopupSkillLevelUp();
-		DataManager.character.PlushCurrentExp(expUpLevel);
+		DataManager.character.PlusCurrentExp(expUpLevel);
 		// Returns to the state saved when the level-up started. A GameOver or ResultMission saved
 		// there is now shown.
 		state = statePre;
@@ -373,7 +373,7 @@ public class GameController : DoorManager
 				StartCoroutine(WaitShowLevelUp());
 			}
 		}else{
-			DataManager.character.PlushCurrentExp(exp);
+			DataManager.character.PlusCurrentExp(exp);
 		}
 		earnExp +=exp;
 	}

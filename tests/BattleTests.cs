@@ -324,7 +324,7 @@ public class BattleTests {
 	public void J16_LevelUpPausesPlayOffersSkillsAndOneTapRaisesOne() {
 		Fresh(1);
 		DCharacter character = DataManager.character;
-		character.PlushCurrentExp(85);
+		character.PlusCurrentExp(85);
 		int[] open = { 3, 5, 6 };
 		for (int id = 1; id <= 13; id++) {
 			while (!open.Contains(id) && character.GetSkillManager().GetSkillById(id).UpSkillLv()) {
@@ -360,7 +360,7 @@ public class BattleTests {
 		// Two skills are left to offer: the third slot shows "None" and takes no tap.
 		while (offered[1].UpSkillLv()) {
 		}
-		character.PlushCurrentExp(character.GetExpToUpLevel() - character.GetCurrentExp() - 1);
+		character.PlusCurrentExp(character.GetExpToUpLevel() - character.GetCurrentExp() - 1);
 		Kill(Zombie(1, 1, 1000f));
 		EngineHost.Run(2.6f);
 		Assert.Equal("None", UI.uiSkillLevelUp.textInfos[2].text);
@@ -382,7 +382,7 @@ public class BattleTests {
 	[Fact]
 	public void LevelUpWithNoSkillToOffer_PlayGoesOnUnfrozen() {
 		Fresh(1);
-		DataManager.character.PlushCurrentExp(85);
+		DataManager.character.PlusCurrentExp(85);
 		for (int id = 1; id <= 13; id++) {
 			while (DataManager.character.GetSkillManager().GetSkillById(id).UpSkillLv()) {
 			}

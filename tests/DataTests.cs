@@ -45,7 +45,7 @@ public class DataTests
 		c.PlusMoney(5000);
 		c.PlusJewel(80);
 		c.MinusMoney(600);
-		Assert.True(c.PlushCurrentExp(100));
+		Assert.True(c.PlusCurrentExp(100));
 		DEquipmentManager em = DataManager.equipmentManager;
 		DEquipment helmet = em.GetHelmetById(2), armor = em.GetArmorById(2), ring = em.GetRingById(2), ring3 = em.GetRingById(3);
 		foreach (DEquipment e in new[] { helmet, armor, ring, ring3 }) {
@@ -55,7 +55,7 @@ public class DataTests
 		c.SetHelmet(helmet);
 		c.SetArmor(armor);
 		c.SetRing1(ring);
-		c.UnclockRing2();
+		c.UnlockRing2();
 		c.SetRing2(ring3);
 		DWeapon gun = DataManager.weaponManager.GetWeaponById(2);
 		gun.Buy();
@@ -128,11 +128,11 @@ public class DataTests
 	{
 		DCharacter c = Fresh();
 		Assert.Equal(90, c.GetExpToUpLevel());
-		Assert.False(c.PlushCurrentExp(89));
+		Assert.False(c.PlusCurrentExp(89));
 		Assert.True(c.IsCanUpLevel(1));
 		Assert.Equal(89, c.GetCurrentExp());
 		// 89 + 500 passes level 2's 144 too, but only one level is gained; the surplus stays.
-		Assert.True(c.PlushCurrentExp(500));
+		Assert.True(c.PlusCurrentExp(500));
 		Assert.Equal(2, c.GetLv());
 		Assert.Equal(499, c.GetCurrentExp());
 		Assert.Equal(144, c.GetExpToUpLevel());
@@ -244,7 +244,7 @@ public class DataTests
 
 		// Another set's ring in slot 1 and the set's ring in slot 2 still make the set.
 		c.SetRing1(em.GetRingById(3));
-		c.UnclockRing2();
+		c.UnlockRing2();
 		c.SetRing2(em.GetRingById(2));
 		c.PrepareForBattle();
 		Assert.True(c.isFullSetEquipment());

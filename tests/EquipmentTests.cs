@@ -238,7 +238,7 @@ public class EquipmentTests {
 		Open(() => {
 			DataManager.weaponManager.GetWeaponById(2).Buy();
 			foreach (var e in DataManager.equipmentManager.GetListEquipment()) e.Buy();
-			hero.UnclockRing2();
+			hero.UnlockRing2();
 		});
 		// An unowned item is not equipped.
 		Tap(guns[2]);

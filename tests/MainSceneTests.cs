@@ -443,8 +443,8 @@ public class MainSceneTests {
 		DataManager.unitManager.GetUnitById(4).Buy();
 		DataManager.character.PlusMoney(700);
 		DataManager.character.MinusMoney(200);
-		DataManager.levelManager.PlushCountTimeSuccessEscort();
-		DataManager.levelManager.PlushCountTimeSuccessEscort();
+		DataManager.levelManager.PlusCountTimeSuccessEscort();
+		DataManager.levelManager.PlusCountTimeSuccessEscort();
 		var eq = DataManager.equipmentManager;
 		foreach (var e in new[] { eq.GetHelmetById(2), eq.GetArmorById(2), eq.GetRingById(2), eq.GetHelmetById(3), eq.GetArmorById(3) }) e.Buy();
 		DataManager.Reload();
@@ -462,7 +462,7 @@ public class MainSceneTests {
 
 		// The set level is that of the worn full set's lowest piece; another set's ring breaks it.
 		var c = DataManager.character;
-		c.UnclockRing2();
+		c.UnlockRing2();
 		c.SetHelmet(eq.GetHelmetById(2));
 		c.SetArmor(eq.GetArmorById(2));
 		c.SetRing2(eq.GetRingById(2));
