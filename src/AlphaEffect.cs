@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class AlphaEffect : MonoBehaviour
 {
-	private bool isAlpha = false;
+	private bool isFadingIn = false;
 	public float speed;
 	// Use this for initialization
 	void Start () {
@@ -20,7 +20,7 @@ public class AlphaEffect : MonoBehaviour
 	}
 	
 	public void StartAlpha() {
-		this.isAlpha = false;
+		this.isFadingIn = false;
 		StartCoroutine (WaitEffectAlpha());
 	}
 
@@ -29,14 +29,14 @@ public class AlphaEffect : MonoBehaviour
 		float rate = 1.0f / speed;
 		while (i < 1.0f) {
 			i += Time.deltaTime * rate;
-			if (isAlpha) {
+			if (isFadingIn) {
 				this.gameObject.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, i);
 			} else {
 				this.gameObject.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1-i);
 			}
 			yield return null;
 		}
-		isAlpha = !isAlpha;
+		isFadingIn = !isFadingIn;
 		StartCoroutine (WaitEffectAlpha());
 	}
 }

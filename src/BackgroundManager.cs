@@ -13,9 +13,9 @@ public class BackgroundManager : MonoBehaviour {
 				// Places countGround tiles in a row starting at xStartGroundTile, each
 				// distanceTileGround apart. For example, a start of 0 and a spacing of 512 puts
 				// the tiles at 0, 512, 1024 and so on; y, z and rotation come from the prefab.
-				GameObject temp = (GameObject)Instantiate (groundPrefab, new Vector3( xStartGroundTile + distanceTileGround * i, groundPrefab.transform.position.y, groundPrefab.transform.position.z), groundPrefab.transform.rotation);
+				GameObject groundTile = (GameObject)Instantiate (groundPrefab, new Vector3( xStartGroundTile + distanceTileGround * i, groundPrefab.transform.position.y, groundPrefab.transform.position.z), groundPrefab.transform.rotation);
 				// Tiles are parented to this object so they move and are destroyed with it.
-				temp.transform.parent = transform;
+				groundTile.transform.parent = transform;
 			}
 		}
 	}

@@ -88,10 +88,9 @@ public class DEquipmentManager
 	/// </summary>
 	DSetEquipment ParseToSetEquipment( Hashtable hasInfo )
 	{
-		DataManager.TypeBonus typeBonus = DFunction.GetypeBonus( int.Parse( hasInfo[ "typeBonus" ].ToString() ) );	
-		DSetEquipment setEquip = new DSetEquipment( int.Parse( hasInfo[ "id" ].ToString() ), 
+		DataManager.TypeBonus typeBonus = DFunction.GetTypeBonus( int.Parse( hasInfo[ "typeBonus" ].ToString() ) );	
+		return new DSetEquipment( int.Parse( hasInfo[ "id" ].ToString() ), 
 		                                         float.Parse( hasInfo[ "numeralBornus" ].ToString() ), typeBonus );	
-		return setEquip;
 	}
 	/// <summary>
 	/// The "setEquipment" value is parsed twice: once as the stored set id and once to resolve the
@@ -99,16 +98,15 @@ public class DEquipmentManager
 	/// </summary>
 	DEquipment ParseToEquipment( Hashtable hasInfo )
 	{
-		DataManager.TypeBonus typeBonus = DFunction.GetypeBonus( int.Parse( hasInfo[ "typebonus" ].ToString() ) );	
+		DataManager.TypeBonus typeBonus = DFunction.GetTypeBonus( int.Parse( hasInfo[ "typebonus" ].ToString() ) );	
 		DataManager.TypeEquip typeEquip = DFunction.GetTypeEquip( int.Parse( hasInfo[ "typeEquip" ].ToString() ) );	
-		DEquipment equipment = new DEquipment( int.Parse( hasInfo[ "setEquipment" ].ToString() ), 
+		return new DEquipment( int.Parse( hasInfo[ "setEquipment" ].ToString() ), 
 		                                             hasInfo[ "name" ].ToString(), hasInfo[ "description" ].ToString(), 
 		                                               hasInfo[ "spriteName" ].ToString(), hasInfo[ "iconSpriteName" ].ToString(), 
 		                                         int.Parse( hasInfo[ "money" ].ToString() ), int.Parse( hasInfo[ "jewel" ].ToString() ), 
 		                                         int.Parse( hasInfo[ "moneyBaseUpgrade" ].ToString() ), 
 		                                         typeEquip, typeBonus, float.Parse( hasInfo[ "upStep" ].ToString() ),
-		                                         float.Parse( hasInfo[ "numeralBonusBase" ].ToString() ), GetSetEquimentById( int.Parse( hasInfo[ "setEquipment" ].ToString() ) ));	
-		return equipment;
+		                                         float.Parse( hasInfo[ "numeralBonusBase" ].ToString() ), GetSetEquipmentById( int.Parse( hasInfo[ "setEquipment" ].ToString() ) ));	
 	}
 
 	public List<DEquipment> GetListRing()
@@ -159,7 +157,7 @@ public class DEquipmentManager
 	/// Reads by position, so set ids must run 1, 2, 3… in file order. For example, id 3 reads index
 	/// 2, and id 0 or an id past the end throws.
 	/// </summary>
-	public DSetEquipment GetSetEquimentById( int id )
+	public DSetEquipment GetSetEquipmentById( int id )
 	{	
 		return this.listSetEquip[ id - 1 ];
 	}
@@ -175,8 +173,8 @@ public class DEquipmentManager
 		
 		if ( result.Count() != 0 )
 		{
-			int id = UnityEngine.Random.Range( 0, result.Count() );		
-			return result.ToList()[ id ];
+			int index = UnityEngine.Random.Range( 0, result.Count() );		
+			return result.ToList()[ index ];
 		}		
 		
 		return null;		
@@ -191,8 +189,8 @@ public class DEquipmentManager
 		
 		if ( result.Count() != 0 )
 		{
-			int id = UnityEngine.Random.Range( 0, result.Count() );
-			return result.ToList()[ id ];
+			int index = UnityEngine.Random.Range( 0, result.Count() );
+			return result.ToList()[ index ];
 		}		
 		
 		return null;
@@ -216,7 +214,7 @@ public class DEquipmentManager
 	/// </summary>
 	public float GetMaxDefBonus()
 	{
-		var uMaxHP = from u in listArmor orderby u.GetMaxNumeralBonus() descending select u;
-		return uMaxHP.ToList().First().GetMaxNumeralBonus();
+		var uMaxDef = from u in listArmor orderby u.GetMaxNumeralBonus() descending select u;
+		return uMaxDef.ToList().First().GetMaxNumeralBonus();
 	}
 }

@@ -16,7 +16,7 @@ public static class DFunction {
 	/// <summary>
 	/// Data files number bonus types in the order of DataManager.TypeBonus, from 0.
 	/// </summary>
-	public static DataManager.TypeBonus GetypeBonus(int number) {
+	public static DataManager.TypeBonus GetTypeBonus(int number) {
 		return (DataManager.TypeBonus)number;
 	}
 

@@ -64,15 +64,15 @@ public class DLevel {
 		ArrayList listMission = (ArrayList)hasInfo["missions"];
 		missions = new DMission[listMission.Count];
 		for (int i = 0; i < listMission.Count; i++) {
-			Hashtable m = (Hashtable)listMission[i];
-			ArrayList require = (ArrayList)m["resultRequire"];
+			Hashtable missionInfo = (Hashtable)listMission[i];
+			ArrayList require = (ArrayList)missionInfo["resultRequire"];
 			int[] resultRequire = new int[require.Count];
 			for (int j = 0; j < require.Count; j++) {
 				resultRequire[j] = int.Parse(require[j].ToString());
 			}
-			missions[i] = new DMission((DataManager.TypeMission)int.Parse(m["typeMission"].ToString()),
-			                           m["description"].ToString(), m["nameIconSprite"].ToString(),
-			                           int.Parse(m["moneyReward"].ToString()), resultRequire);
+			missions[i] = new DMission((DataManager.TypeMission)int.Parse(missionInfo["typeMission"].ToString()),
+			                           missionInfo["description"].ToString(), missionInfo["nameIconSprite"].ToString(),
+			                           int.Parse(missionInfo["moneyReward"].ToString()), resultRequire);
 		}
 	}
 

@@ -47,7 +47,7 @@ public class DMonsterManager
 	/// </summary>
 	DMonster ParseToMonster( Hashtable hasInfo )
 	{
-		DMonster monster = new DMonster( int.Parse( hasInfo[ "id" ].ToString() ), 
+		return new DMonster( int.Parse( hasInfo[ "id" ].ToString() ), 
 		                                 int.Parse( hasInfo[ "hp" ].ToString() ), 
 		                                 int.Parse( hasInfo[ "atk" ].ToString() ), 
 		                                 float.Parse( hasInfo[ "delay" ].ToString() ), 
@@ -59,7 +59,5 @@ public class DMonsterManager
 		                                 int.Parse( hasInfo[ "stepAtk" ].ToString() ), 
 		                                 int.Parse( hasInfo[ "stepExp" ].ToString() ), 
 		                                 int.Parse( hasInfo[ "stepMoney" ].ToString() ));
-		
-		return monster;
 	}
 }

@@ -39,7 +39,7 @@ public class DPowerUpManager
 		for ( int i = 0; i < list.Count; i++ ) 
 		{
 			Hashtable hasInfo = list[ i ] as Hashtable;
-			DPowerUp powerUp = ParseToWeapon( hasInfo );
+			DPowerUp powerUp = ParseToPowerUp( hasInfo );
 			listPowerUp.Add( powerUp );
 		}
 	}
@@ -48,13 +48,11 @@ public class DPowerUpManager
 	/// "delay" is parsed as a float and the other numeric fields as integers. A missing key throws
 	/// on ToString.
 	/// </summary>
-	DPowerUp ParseToWeapon( Hashtable hasInfo )
+	DPowerUp ParseToPowerUp( Hashtable hasInfo )
 	{
-		DPowerUp powerUp = new DPowerUp( int.Parse( hasInfo[ "id" ].ToString() ), hasInfo[ "name" ].ToString(), 
+		return new DPowerUp( int.Parse( hasInfo[ "id" ].ToString() ), hasInfo[ "name" ].ToString(), 
 		                                 hasInfo[ "description" ].ToString(), hasInfo[ "iconSpriteName" ].ToString(), 
 		                                 int.Parse( hasInfo[ "distance" ].ToString() ), float.Parse( hasInfo[ "delay" ].ToString() ), 
 		                                 int.Parse( hasInfo[ "money" ].ToString() ), int.Parse( hasInfo[ "requireLv" ].ToString() ) );
-		
-		return powerUp;
 	}
 }

@@ -63,8 +63,8 @@ public class DQuest {
 	/// </summary>
 	public void LoadData() {
 		// The key holds only the id, so two quests with the same id share one done flag.
-		int a = DataManager.GetIntData (prefix + "_" + this.id + "_done_", 0);
-		if (a == 0) {
+		int done = DataManager.GetIntData (prefix + "_" + this.id + "_done_", 0);
+		if (done == 0) {
 			isDone = false;
 		} else {
 			isDone = true;

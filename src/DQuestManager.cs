@@ -53,12 +53,10 @@ public class DQuestManager
 			nextQuest = GetQuestbyId( int.Parse( hasInfo[ "nextQuest" ].ToString() ) );
 		}
 		
-		DQuest quest = new DQuest( int.Parse( hasInfo[ "id" ].ToString() ), nextQuest,
+		return new DQuest( int.Parse( hasInfo[ "id" ].ToString() ), nextQuest,
 		                                  hasInfo[ "nameIconSprite" ].ToString(),hasInfo[ "name" ].ToString(), 
 		                                  hasInfo[ "description" ].ToString(), typeReward, typeQuest,
 		                                  int.Parse( hasInfo[ "numeralReward" ].ToString() ), int.Parse( hasInfo[ "numeralRequire" ].ToString() ),int.Parse( hasInfo[ "idUnit" ].ToString() ) );
-		
-		return quest;
 	}
 
 	/// <summary>
@@ -71,52 +69,52 @@ public class DQuestManager
 		List<DQuest> result = new List<DQuest>();
 
 		List<DQuest> listQuestUpgradeGun = GetListQuestFromType(DataManager.TypeQuest.UPGRADE_GUN);
-		if (listQuestUpgradeGun.ToList().Count != 0)
+		if (listQuestUpgradeGun.Count != 0)
 		{
-			result.Add(listQuestUpgradeGun.ToList()[0]);
+			result.Add(listQuestUpgradeGun[0]);
 		}
 		
 		List<DQuest> listQuestTotalStar = GetListQuestFromType(DataManager.TypeQuest.TOTAL_STAR);
-		if (listQuestTotalStar.ToList().Count != 0)
+		if (listQuestTotalStar.Count != 0)
 		{
-			result.Add(listQuestTotalStar.ToList()[0]);
+			result.Add(listQuestTotalStar[0]);
 		}
 		
 		List<DQuest> listQuestUnlockUnit = GetListQuestFromType(DataManager.TypeQuest.UNLOCK_UNIT);
-		if (listQuestUnlockUnit.ToList().Count != 0)
+		if (listQuestUnlockUnit.Count != 0)
 		{
-			result.Add(listQuestUnlockUnit.ToList()[0]);
+			result.Add(listQuestUnlockUnit[0]);
 		}
 		
 		List<DQuest> listQuestTotalGold = GetListQuestFromType(DataManager.TypeQuest.TOTAL_GOLD);
-		if (listQuestTotalGold.ToList().Count != 0)
+		if (listQuestTotalGold.Count != 0)
 		{
-			result.Add(listQuestTotalGold.ToList()[0]);
+			result.Add(listQuestTotalGold[0]);
 		}
 		
 		List<DQuest> listQuestEscortWave = GetListQuestFromType(DataManager.TypeQuest.ESCORT_WAVE);
-		if (listQuestEscortWave.ToList().Count != 0)
+		if (listQuestEscortWave.Count != 0)
 		{
-			result.Add(listQuestEscortWave.ToList()[0]);
+			result.Add(listQuestEscortWave[0]);
 		}
 
 		List<DQuest> listQuestSetEquip = GetListQuestFromType(DataManager.TypeQuest.SET_EQUIPMENT);
-		if (listQuestSetEquip.ToList().Count != 0)
+		if (listQuestSetEquip.Count != 0)
 		{
-			result.Add(listQuestSetEquip.ToList()[0]);
+			result.Add(listQuestSetEquip[0]);
 		}
 
 		List<DQuest> listQuestUpgradeSetEquip = GetListQuestFromType(DataManager.TypeQuest.UPGRADE_SET_EQUIPMENT);
-		if (listQuestUpgradeSetEquip.ToList().Count != 0)
+		if (listQuestUpgradeSetEquip.Count != 0)
 		{
-			result.Add(listQuestUpgradeSetEquip.ToList()[0]);
+			result.Add(listQuestUpgradeSetEquip[0]);
 		}
 		return result;
 	}
 
-	void AddToList(List<DQuest> listParent, List<DQuest> listChirld)
+	void AddToList(List<DQuest> listParent, List<DQuest> listChild)
 	{
-		foreach (DQuest quest in listChirld)
+		foreach (DQuest quest in listChild)
 		{
 			listParent.Add(quest);
 		}

@@ -4,13 +4,13 @@
 public class DSetEquipment {
 	
 	private int id;
-	private float numeralBornus;
+	private float numeralBonus;
 	private DataManager.TypeBonus typeBonus;
 
 
-	public DSetEquipment(int id, float numeralBornus, DataManager.TypeBonus type) {
+	public DSetEquipment(int id, float numeralBonus, DataManager.TypeBonus type) {
 		this.id = id;
-		this.numeralBornus = numeralBornus;
+		this.numeralBonus = numeralBonus;
 		this.typeBonus = type;
 	}
 
@@ -19,7 +19,7 @@ public class DSetEquipment {
 	}
 	
 	public float GetNumeralBonus() {
-		return this.numeralBornus;
+		return this.numeralBonus;
 	}
 
 	public DataManager.TypeBonus GetTypeBonus() {

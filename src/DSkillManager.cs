@@ -14,7 +14,7 @@ public class DSkillManager {
 		Hashtable container = (Hashtable)JsonHelper.JsonDecode(DFunction.GetJsonFromFile("skill"));
 		foreach (Hashtable hasInfo in (ArrayList)container["skill"]) {
 			listSkill.Add(new DSkill(int.Parse(hasInfo["id"].ToString()), hasInfo["name"].ToString(),
-			                         hasInfo["description"].ToString(), DFunction.GetypeBonus(int.Parse(hasInfo["typeBonus"].ToString())),
+			                         hasInfo["description"].ToString(), DFunction.GetTypeBonus(int.Parse(hasInfo["typeBonus"].ToString())),
 			                         float.Parse(hasInfo["numeralBonus"].ToString()), int.Parse(hasInfo["maxLv"].ToString())));
 		}
 	}

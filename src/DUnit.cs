@@ -16,14 +16,14 @@ public class DUnit  {
 	private float countDown;//time to spawner again
 
 
-	public DUnit(int id, string name, string desciption, int maxLv,
+	public DUnit(int id, string name, string description, int maxLv,
 		string spriteNameIcon,
 		int moneyUnlock, int moneyNeedUpgrade,
 		int hp, int atk, float delay, int speed, int range, int stepHp, int stepAtk, int leadership, float countDown) {
 
 		this.id = id;
 		this.name = name;
-		this.description = desciption;
+		this.description = description;
 		// The maxLv argument is ignored, and every unit caps at level 20.
 		this.maxLv = 20;
 		this.moneyUnlock = moneyUnlock;

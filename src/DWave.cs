@@ -11,12 +11,12 @@ public class DWave  {
 
 
 	public DWave(float timeCreateMin, float timeCreateMax, float duration,
-	             int[] idMonters, int[] rateMonsters, int[] lvMonsters) {
+	             int[] idMonsters, int[] rateMonsters, int[] lvMonsters) {
 
 		this.timeCreateMin = timeCreateMin;
 		this.timeCreateMax = timeCreateMax;
 		this.duration = duration;
-		this.idMonsters = idMonters;
+		this.idMonsters = idMonsters;
 		this.rateMonsters = rateMonsters;
 		this.lvMonsters = lvMonsters;
 	}

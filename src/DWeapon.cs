@@ -167,11 +167,11 @@ public class DWeapon {
 	public int GetMoneyNeedUpgrade() {
 		// Sums over all levels up to the current one. With a base of 100, a step of 20 and level
 		// 3, the cost is 120 + 220 + 320 = 660. Level 0 costs 0.
-		int money = 0;
+		int totalMoney = 0;
 		for (int i = 1; i <= currentLv; i++) {
-			money += moneyBaseUpgrade * i + moneyStepUpgrade;
+			totalMoney += moneyBaseUpgrade * i + moneyStepUpgrade;
 		}
-		return money;
+		return totalMoney;
 	}
 
 	/// <summary>
