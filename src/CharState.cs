@@ -674,42 +674,42 @@ public class CharState : MonoBehaviour {
 	/// width at once.
 	/// </summary>
 	public void UpdateProgressBar(tk2dClippedSprite progress, float currentNumeral, float maxNumeral, float speed){
-		float targerLong = currentNumeral / maxNumeral;
+		float targetWidth = currentNumeral / maxNumeral;
 
 		if(speed != 0.0f){ //Dung cho xp
-			if(targerLong > progress.ClipRect.width){
+			if(targetWidth > progress.ClipRect.width){
 				isDown = false;
 			}else{
 				isDown = true;
 			}
-			StartCoroutine(CountTimeProcess(targerLong, progress, speed));
+			StartCoroutine(CountTimeProcess(targetWidth, progress, speed));
 		}else{
-			progress.ClipRect = new Rect(0, 0, targerLong, 1); //Dung cho gun config
+			progress.ClipRect = new Rect(0, 0, targetWidth, 1); //Dung cho gun config
 		}
 	}
 
-	IEnumerator CountTimeProcess(float targerLong, tk2dClippedSprite spriteProcess, float speed){
+	IEnumerator CountTimeProcess(float targetWidth, tk2dClippedSprite spriteProcess, float speed){
 		yield return new WaitForSeconds(0.0001f);
 
-		LoadProcess(targerLong, spriteProcess, speed);
+		LoadProcess(targetWidth, spriteProcess, speed);
 	}
 
-	void LoadProcess(float targerLong, tk2dClippedSprite spriteProcess, float speed){
+	void LoadProcess(float targetWidth, tk2dClippedSprite spriteProcess, float speed){
 		if(isDown == false){ //Dau hon
 			// The bar snaps to the target when the next step would overshoot. Otherwise it steps
 			// again after a short wait.
-			if(spriteProcess.ClipRect.width + speed > targerLong){
-				spriteProcess.ClipRect = new Rect(0, 0, targerLong, 1);
+			if(spriteProcess.ClipRect.width + speed > targetWidth){
+				spriteProcess.ClipRect = new Rect(0, 0, targetWidth, 1);
 			}else{
 				spriteProcess.ClipRect = new Rect(0, 0, spriteProcess.ClipRect.width + speed, 1);
-				StartCoroutine(CountTimeProcess(targerLong, spriteProcess, speed));
+				StartCoroutine(CountTimeProcess(targetWidth, spriteProcess, speed));
 			}
 		}else{ //Tru
-			if(spriteProcess.ClipRect.width - speed < targerLong){
-				spriteProcess.ClipRect = new Rect(0, 0, targerLong, 1);
+			if(spriteProcess.ClipRect.width - speed < targetWidth){
+				spriteProcess.ClipRect = new Rect(0, 0, targetWidth, 1);
 			}else{
 				spriteProcess.ClipRect = new Rect(0, 0, spriteProcess.ClipRect.width - speed, 1);
-				StartCoroutine(CountTimeProcess(targerLong, spriteProcess, speed));
+				StartCoroutine(CountTimeProcess(targetWidth, spriteProcess, speed));
 			}
 		}
 	}

@@ -391,8 +391,7 @@ public class DCharacter
 	/// Only tests the gain and changes nothing.
 	/// </summary>
 	public bool IsCanUpLevel (int exp) {
-		int expToUpLevel = GetExpToUpLevel();
-		return (currentExp + exp >= expToUpLevel);
+		return (currentExp + exp >= GetExpToUpLevel());
 	}
 	
 	public int GetCurrentExp()

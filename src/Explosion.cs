@@ -48,12 +48,10 @@ public class Explosion : MonoBehaviour {
 		{
 			if(hit.collider.tag.Equals("Zombie"))
 			{
-				CharState state = hit.collider.gameObject.GetComponent<CharState>();
-				state.Attacked(new int[]{dmg,idGun});
+				hit.collider.gameObject.GetComponent<CharState>().Attacked(new int[]{dmg,idGun});
 				
 			}else if(hit.collider.tag.Equals("Haunt")){
-				Haunt haunt = hit.collider.gameObject.GetComponent<Haunt>();
-				haunt.Attacked(new int[]{dmg,-2});
+				hit.collider.gameObject.GetComponent<Haunt>().Attacked(new int[]{dmg,-2});
 			}
 		}
 		
@@ -81,8 +79,7 @@ public class Explosion : MonoBehaviour {
 		{
 			if(hit.collider.tag.Equals(target))
 			{
-				CharState state = hit.collider.gameObject.GetComponent<CharState>();
-				state.Attacked(new int[]{dmg,idGun});
+				hit.collider.gameObject.GetComponent<CharState>().Attacked(new int[]{dmg,idGun});
 				
 			}
 		}

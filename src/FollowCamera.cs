@@ -49,12 +49,12 @@ public class FollowCamera : MonoBehaviour
 					// throws. The divisor 10 - index sets the parallax speed: Layer6 moves 1/4 of
 					// the camera's step and Layer8 moves 1/2.
 					float indexLayer = float.Parse(obj.name.Replace("Layer",string.Empty));
-					float number = 10 - indexLayer;
+					float parallaxDivisor = 10 - indexLayer;
 					if(camera.transform.position.x > bufPos.x){
-						obj.transform.position += new Vector3((camera.transform.position.x - bufPos.x)/number,0,0);
+						obj.transform.position += new Vector3((camera.transform.position.x - bufPos.x)/parallaxDivisor,0,0);
 					}
 					if(camera.transform.position.x < bufPos.x){
-						obj.transform.position -= new Vector3((bufPos.x - camera.transform.position.x)/number,0,0);
+						obj.transform.position -= new Vector3((bufPos.x - camera.transform.position.x)/parallaxDivisor,0,0);
 					}
 				}	
 			}
@@ -71,21 +71,21 @@ public class FollowCamera : MonoBehaviour
 	}
 	
 	float GetNumberVision(int num){
-		float a = 0f;
+		float numberVision = 0f;
 		switch(num){
 		case 3:
-			a = 4f;
+			numberVision = 4f;
 			break;
 		case 4:
-			a = 2f;
+			numberVision = 2f;
 			break;
 		case 5:
-			a = 1.5f;
+			numberVision = 1.5f;
 			break;
 		case 6:
-			a = 1f;
+			numberVision = 1f;
 			break;
 		}
-		return a;
+		return numberVision;
 	}
 }

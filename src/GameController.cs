@@ -275,10 +275,10 @@ public class GameController : DoorManager
 	}
 
 	public void EndUpSkillLevel(){
-		StartCoroutine(WaitHideKillLevelUp());
+		StartCoroutine(WaitHideSkillLevelUp());
 	}
 
-	IEnumerator WaitHideKillLevelUp (){
+	IEnumerator WaitHideSkillLevelUp (){
 		// Restored before the wait, because WaitForSeconds uses scaled time and would never finish
 		// at a time scale of 0.
 		Time.timeScale = 1;
@@ -335,13 +335,13 @@ public class GameController : DoorManager
 		float hpMain = ((float)MainCharacter.instance.hp / (float)DataManager.character.GetHp()) * 100f;
 		float hpHaunt = ((float)vehicle.hp/(float) LevelController.level.GetHPHaunt()) * 100f;
 		bool isMission1Done = UIController.instance.arrMissionUI[0].CheckMissionDone(true,timeBattle,hpMain,hpHaunt,MainCharacter.instance.arrUnit,MainCharacter.instance.arrGun);
-		bool isMissio2Done = UIController.instance.arrMissionUI[1].CheckMissionDone(true,timeBattle,hpMain,hpHaunt,MainCharacter.instance.arrUnit,MainCharacter.instance.arrGun);
+		bool isMission2Done = UIController.instance.arrMissionUI[1].CheckMissionDone(true,timeBattle,hpMain,hpHaunt,MainCharacter.instance.arrUnit,MainCharacter.instance.arrGun);
 		bool isMission3Done = UIController.instance.arrMissionUI[2].CheckMissionDone(true,timeBattle,hpMain,hpHaunt,MainCharacter.instance.arrUnit,MainCharacter.instance.arrGun);
 		if(isMission1Done){
 			DataManager.character.PlusMoney(UIController.instance.arrMissionUI[0].mission.GetMoneyReward());
 			starWin++;
 		}
-		if(isMissio2Done){
+		if(isMission2Done){
 			DataManager.character.PlusMoney(UIController.instance.arrMissionUI[1].mission.GetMoneyReward());
 			starWin++;
 		}
@@ -399,11 +399,11 @@ public class GameController : DoorManager
 	}
 	
 	void LoadBackGround(){
-		int level = LevelController.level.GetPack();
+		int pack = LevelController.level.GetPack();
 		// The background prefab is chosen by pack number, for example "BackgroundMap3" for pack 3.
-		GameObject background = Resources.Load("PrefabBackGround/Map/BackgroundMap"+level, typeof(GameObject)) as GameObject;
+		GameObject background = Resources.Load("PrefabBackGround/Map/BackgroundMap"+pack, typeof(GameObject)) as GameObject;
 		Instantiate(background,new Vector3(0,0,0),transform.rotation);
-		switch(level){
+		switch(pack){
 		case 1:
 			// The integer Random.Range excludes its maximum, so this returns 1 or 2, a 50% chance
 			// of the weather effect.

@@ -19,9 +19,7 @@ public class MiniFire : MonoBehaviour {
 	void Start () {
 
 		idGun = 13;
-		DWeapon weapon = DataManager.weaponManager.GetWeaponById(idGun);
-
-		dmg = weapon.GetDamage();
+		dmg = DataManager.weaponManager.GetWeaponById(idGun).GetDamage();
 		
 	}
 	
@@ -76,14 +74,11 @@ public class MiniFire : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other){
 		if(other.tag.Equals("Zombie")  && other.gameObject.GetComponent<CharState>().state != CharState.State.Die){
-			CharState state = other.gameObject.GetComponent<CharState>();
-
-			state.AttackedByFireGun(new int[]{dmg,idGun});
+			other.gameObject.GetComponent<CharState>().AttackedByFireGun(new int[]{dmg,idGun});
 		}
 		else if(other.tag.Equals("Haunt") && other.gameObject.GetComponent<Haunt>().state != Haunt.State.Destroyed)
 		{
-			Haunt haunt = other.gameObject.GetComponent<Haunt>();
-			haunt.AttackedBySpecialGun(new int[]{dmg,-2});
+			other.gameObject.GetComponent<Haunt>().AttackedBySpecialGun(new int[]{dmg,-2});
 		}
 	}
 }

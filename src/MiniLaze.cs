@@ -66,7 +66,7 @@ public class MiniLaze : MonoBehaviour {
 
 	}
 
-	public void Emit(int[] dmg){
-		this.dmg = dmg[0];
+	public void Emit(int[] dmgAndId){
+		this.dmg = dmgAndId[0];
 	}
 }

@@ -98,8 +98,8 @@ public class UIButtonTeammate: MonoBehaviour {
 			UIController.instance.StartDelayAllTeammate(id);
 
 			// Teammates spawn at the left side of the field, x = -650.
-			GameObject monster = (GameObject)Instantiate(prefab, new Vector3(-650, -30, 0), prefab.transform.rotation);
-			CharState teammate = monster.GetComponent<CharState>();
+			GameObject teammateObject = (GameObject)Instantiate(prefab, new Vector3(-650, -30, 0), prefab.transform.rotation);
+			CharState teammate = teammateObject.GetComponent<CharState>();
 			teammate.ConfigPosition();
 			DUnit dunit =  DataManager.unitManager.GetUnitById(id);
 			teammate.LoadInfo(dunit.GetHp(),

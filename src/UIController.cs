@@ -109,9 +109,9 @@ public class UIController : MonoBehaviour
 			// the intro.
 			btnPlayMission.OnClick += BtnPlayMissionListener;
 
-			// The HP bar and move controls are shown for mode 0 and Boss levels; the other modes
+			// The HP bar and move controls are shown for Normal and Boss levels; the other modes
 			// get the timeline instead.
-			if((LevelController.level.GetGameMode() == 0 && LevelController.level.GetGameMode() != DLevel.GameMode.Defense) || LevelController.level.GetGameMode() == DLevel.GameMode.Boss)
+			if((LevelController.level.GetGameMode() == DLevel.GameMode.Normal && LevelController.level.GetGameMode() != DLevel.GameMode.Defense) || LevelController.level.GetGameMode() == DLevel.GameMode.Boss)
 			{
 				uiTopHp.SetActive(true);
 				uiTopTimeLine.SetActive(false);
@@ -430,29 +430,29 @@ public class UIController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Steps a clipped HP bar down once per frame until it reaches targerLong, then notifies the
+	/// Steps a clipped HP bar down once per frame until it reaches targetWidth, then notifies the
 	/// haunt object.
 	/// </summary>
-	IEnumerator CountTimeProcess(GameObject haunt, float targerLong, tk2dClippedSprite spriteProcess, float speed)
+	IEnumerator CountTimeProcess(GameObject haunt, float targetWidth, tk2dClippedSprite spriteProcess, float speed)
 	{
 		yield return new WaitForSeconds(0.0002f);
-		LoadProcess(haunt, targerLong, spriteProcess, speed);
+		LoadProcess(haunt, targetWidth, spriteProcess, speed);
 	}
 	
-	private void LoadProcess(GameObject haunt, float targerLong, tk2dClippedSprite spriteProcess, float speed)
+	private void LoadProcess(GameObject haunt, float targetWidth, tk2dClippedSprite spriteProcess, float speed)
 	{
 		// Shrinks by speed each step; the last step snaps to the exact target so the bar never
 		// goes below it.
-		if (spriteProcess.ClipRect.width - speed > targerLong)
+		if (spriteProcess.ClipRect.width - speed > targetWidth)
 		{
 			spriteProcess.ClipRect = new Rect(0f, 0f, spriteProcess.ClipRect.width - speed, 1f);
-			StartCoroutine(CountTimeProcess(haunt, targerLong, spriteProcess, speed));
+			StartCoroutine(CountTimeProcess(haunt, targetWidth, spriteProcess, speed));
 		}
 		else
 		{
-			spriteProcess.ClipRect = new Rect(0f, 0f, targerLong, 1f);
+			spriteProcess.ClipRect = new Rect(0f, 0f, targetWidth, 1f);
 			// An exact 0 target triggers HpEqualZore; any other value triggers CheckHp.
-			if (targerLong == 0)
+			if (targetWidth == 0)
 			{
 				haunt.SendMessage("HpEqualZore");
 			}

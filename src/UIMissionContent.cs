@@ -65,103 +65,103 @@ public class UIMissionContent : MonoBehaviour {
 	/// arrUnit and arrGun are indexed by id − 1. Column 0 holds summon or use counts, and column 1
 	/// holds losses or kills. At least 9 unit rows and 14 gun rows are read.
 	/// </summary>
-	public bool CheckMissionDone(bool killHaunt, float time, float hpBoob, float hpCar, int[,] arrUnit, int[,] arrGun)
+	public bool CheckMissionDone(bool killHaunt, float time, float hpMain, float hpCar, int[,] arrUnit, int[,] arrGun)
 	{
-		bool check = false;
+		bool isDone = false;
 		
 		switch(mission.GetTypeMission())
 		{
 		case DataManager.TypeMission.BEFORE_TIME:
 			if(time <= mission.GetResultRequire()[0])
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		// Passes only if total units lost is strictly below the limit.
 		case DataManager.TypeMission.BEFORE_UNIT_KILLED:
-			int sum = 0;
+			int unitsLost = 0;
 			for(int i=0; i<9; i++)
 			{
-				sum += arrUnit[i, 1];
+				unitsLost += arrUnit[i, 1];
 			}
-			if(sum < mission.GetResultRequire()[0])
+			if(unitsLost < mission.GetResultRequire()[0])
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		case DataManager.TypeMission.COUNT_SUMONED_UNIT:
 			if(arrUnit[mission.GetResultRequire()[0] - 1, 0] >= mission.GetResultRequire()[1])
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		case DataManager.TypeMission.COUNT_USED_GUN:
 			if(arrGun[mission.GetResultRequire()[0] - 1, 0] >= mission.GetResultRequire()[1])
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		case DataManager.TypeMission.HP_CARRIAGE_MIN:
 			// HP missions need strictly more HP than the required value; equal HP fails.
 			if(hpCar > mission.GetResultRequire()[0])
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		case DataManager.TypeMission.HP_MIN:
-			if(hpBoob > mission.GetResultRequire()[0])
+			if(hpMain > mission.GetResultRequire()[0])
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		case DataManager.TypeMission.KILL_ENEMY_WITH_GUN:
 			if(arrGun[mission.GetResultRequire()[0] - 1, 1] >= mission.GetResultRequire()[1])
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		// KILL_HAUNT and the three FINISH_* types all use killHaunt, so the caller decides what
 		// that flag means for each mode.
 		case DataManager.TypeMission.KILL_HAUNT:
-			check = killHaunt;
+			isDone = killHaunt;
 			break;
 		case DataManager.TypeMission.WITHOUT_SUMONED_UNIT:
 			if(arrUnit[mission.GetResultRequire()[0] - 1, 0] == 0)
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		case DataManager.TypeMission.WITHOUT_USE_GUN:
 			if(arrGun[mission.GetResultRequire()[0] - 1, 0] == 0)
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		case DataManager.TypeMission.COUNT_KILL_WITH_GUN:
-			int sum2 = 0;
+			int gunKills = 0;
 			for(int i=0; i<14; i++)
 			{
-				sum2 += arrGun[i, 1];
+				gunKills += arrGun[i, 1];
 			}
-			if(sum2 >= mission.GetResultRequire()[0])
+			if(gunKills >= mission.GetResultRequire()[0])
 			{
-				check = true;
+				isDone = true;
 			}
 			break;
 		case DataManager.TypeMission.FINISH_PROTECT_MAP:
-			check = killHaunt;
+			isDone = killHaunt;
 			break;
 		case DataManager.TypeMission.FINISH_DEFENSE_MAP:
-			check = killHaunt;
+			isDone = killHaunt;
 			break;
 		case DataManager.TypeMission.FINISH_BOSS_MAP:
-			check = killHaunt;
+			isDone = killHaunt;
 			break;
 		}
 		
 		brgStatusMission.gameObject.SetActive(true);
 		
-		if(check)
+		if(isDone)
 		{
 			// Moves the icon by (7, 7) each time a check succeeds, so the check should run once
 			// per mission.
@@ -173,6 +173,6 @@ public class UIMissionContent : MonoBehaviour {
 			iconStatus.SetSprite("icon_uncomplete_mission");
 		}
 		
-		return check;
+		return isDone;
 	}
 }

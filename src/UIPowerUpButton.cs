@@ -112,9 +112,7 @@ public class UIPowerUpButton : MonoBehaviour {
 				{
 					if(colliderTarget.collider.tag.Equals("Teammate"))
 					{
-						CharState target = colliderTarget.collider.gameObject.GetComponent<CharState>();
-						
-						target.RestoreHP50();
+						colliderTarget.collider.gameObject.GetComponent<CharState>().RestoreHP50();
 					}
 				}
 				break;

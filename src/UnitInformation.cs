@@ -90,7 +90,7 @@ public class UnitInformation : MonoBehaviour {
 			if(currentId!=5 && iCountAttack <=0)
 			{
 				iCountAttack =3;
-				StartCoroutine(WaiTimeAttack());
+				StartCoroutine(WaitTimeAttack());
 			}
 			else if(iCountAttack >0)
 			{
@@ -99,7 +99,7 @@ public class UnitInformation : MonoBehaviour {
 		}
 	}
 
-	IEnumerator WaiTimeAttack()
+	IEnumerator WaitTimeAttack()
 	{
 		// Counts down one per second. At zero, the unit plays its attack and then idle. The end of
 		// that attack entry calls Walk again, so the cycle repeats.
@@ -132,7 +132,7 @@ public class UnitInformation : MonoBehaviour {
 		}
 		else if(iCountAttack >0)
 		{
-			StartCoroutine(WaiTimeAttack());
+			StartCoroutine(WaitTimeAttack());
 		}
 	}
 	void AnimationCompleteHandler (Spine.AnimationState state, int trackIndex)
@@ -158,8 +158,7 @@ public class UnitInformation : MonoBehaviour {
 			float rate = 1.0f;
 			// Fixed world start point. The shift per frame grows with i, so the bullet speeds up
 			// until it is hidden at i = 1, about one second later.
-			Vector3 start = new Vector3(40.87f,81.74f,-2.5f);
-			bulletTM6.transform.position = start;
+			bulletTM6.transform.position = new Vector3(40.87f,81.74f,-2.5f);
 			bulletTM6.SetActive(true);
 			while (i <1)
 			{
@@ -180,8 +179,7 @@ public class UnitInformation : MonoBehaviour {
 		
 		float i = 0.0f;
 		float rate = 1.0f;
-		Vector3 start = new Vector3(30f,130f,-2.5f);
-		bulletTM8.transform.position = start;		
+		bulletTM8.transform.position = new Vector3(30f,130f,-2.5f);		
 		while (i <1)
 		{
 			i += Time.deltaTime * rate;

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class TargetWay
 {
-	public Quaternion roatate;
+	public Quaternion rotation;
 	public float scale;
-	public TargetWay(Quaternion roatate, float scale)
+	public TargetWay(Quaternion rotation, float scale)
 	{
-		this.roatate = roatate;
+		this.rotation = rotation;
 		this.scale = scale;
 	}
 }
