@@ -68,9 +68,9 @@ public class GroupInfoEquipRing : MonoBehaviour {
 			}
 			txtLevel.gameObject.SetActive(true);
 			DFunction.SetText(txtLevel, "+" + (equip.GetCurrentLv() - 1));
-			// Level 21 ("+20") gets a gold-coloured label; every other level resets to white,
+			// The top level ("+20") gets a gold-coloured label; every other level resets to white,
 			// since the panel is reused across items.
-			if (equip.GetCurrentLv() == 21) {
+			if (equip.GetCurrentLv() == equip.GetMaxLv()) {
 				txtLevel.color = new Color(250f / 255f, 194f / 255f, 0f / 255f);
 			}else {
 				txtLevel.color = new Color(1f, 1f, 1f);

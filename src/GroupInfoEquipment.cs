@@ -76,7 +76,7 @@ public class GroupInfoEquipment : MonoBehaviour {
 		if (equip.GetCurrentLv() > 1) {
 			txtLevel.gameObject.SetActive(true);
 			DFunction.SetText(txtLevel, "+" + (equip.GetCurrentLv() - 1));
-			if (equip.GetCurrentLv() == 21) {
+			if (equip.GetCurrentLv() == equip.GetMaxLv()) {
 				txtLevel.color = new Color(250f / 255f, 194f / 255f, 0f / 255f);
 			}else {
 				txtLevel.color = new Color(1f, 1f, 1f);

@@ -66,7 +66,7 @@ public class GroupInfoGun : MonoBehaviour {
 		if (gun.GetCurrentLv() > 1) {
 			txtLevel.gameObject.SetActive(true);
 			DFunction.SetText(txtLevel, "+" + (gun.GetCurrentLv() - 1).ToString());
-			if (gun.GetCurrentLv() == 21) {
+			if (gun.GetCurrentLv() == gun.GetMaxLv()) {
 				txtLevel.color = new Color(250f / 255f, 194f / 255f, 0f / 255f);
 			}else {
 				txtLevel.color = new Color(1f, 1f, 1f);

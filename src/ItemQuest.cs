@@ -17,7 +17,7 @@ public class ItemQuest : MonoBehaviour
 
 	void Start ()
     {
-        buttonClaim.OnClick += ClainListener;
+        buttonClaim.OnClick += ClaimListener;
 	}
     /// <summary>
     /// Claim is enabled once the current count reaches the required count. Reward icon is gold for
@@ -63,7 +63,7 @@ public class ItemQuest : MonoBehaviour
             process.LoadProcess(numeral, quest.GetNumeralRequire(), false);
         }
     }
-    private void ClainListener()
+    private void ClaimListener()
     {
         // Claim goes straight to the controller. The isAllowToClaim flag is not checked here; the
         // disabled button is what blocks early claims.

@@ -29,7 +29,7 @@ public class ParentPack : MonoBehaviour {
 	/// <summary>
 	/// Keeps the mark's own depth, so it stays drawn over the map.
 	/// </summary>
-	public void ShowEffectCurrenLv(Vector3 position)
+	public void ShowEffectCurrentLv(Vector3 position)
 	{
 		effectCurrentLv.transform.position = new Vector3(position.x, position.y, effectCurrentLv.transform.position.z);
 		effectCurrentLv.SetActive(true);

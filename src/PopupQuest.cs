@@ -106,11 +106,11 @@ public class PopupQuest : Popup {
     public void ReloadItemQuest(DQuest doneQuest)
     {
         ItemQuest item = null;
-        foreach (ItemQuest i in arrItemQuest)
+        foreach (ItemQuest itemQuest in arrItemQuest)
         {
-            if (i.quest == doneQuest)
+            if (itemQuest.quest == doneQuest)
             {
-                item = i;
+                item = itemQuest;
                 break;
             }
         }

@@ -36,8 +36,8 @@ public class SlotItem : MonoBehaviour {
 	/// Stored level 1 is the base level and shows no label; level N shows "+(N-1)", so level 21
 	/// shows "+20" in gold. Zero or negative stock hides the power-up count.
 	/// </summary>
-	private void ShowCurrentLvOrNumberPowerUp (bool isNumeberPowerUp, int number, int level) {
-		if (isNumeberPowerUp == true) {
+	private void ShowCurrentLvOrNumberPowerUp (bool isNumberPowerUp, int number, int level) {
+		if (isNumberPowerUp == true) {
 			if (number == 0) {
 				DisablePowerUp ();
 			} else if (number > 0) {
@@ -77,9 +77,7 @@ public class SlotItem : MonoBehaviour {
 		} else {
 			DisablePowerUp ();
 			DFunction.SetSprite ( spriteIcon, equipment.GetIconSpriteName (), gameObject);
-			int currentLv = equipment.GetCurrentLv ();
-			
-			ShowCurrentLvOrNumberPowerUp (false, 0, currentLv);
+			ShowCurrentLvOrNumberPowerUp (false, 0, equipment.GetCurrentLv ());
 			
 			this.idItem = equipment.GetId ();
 		}
@@ -93,9 +91,7 @@ public class SlotItem : MonoBehaviour {
 		} else {
 			DisablePowerUp ();
 			DFunction.SetSprite ( spriteIcon, weapon.GetSpriteName (), gameObject);
-			int currentLv = weapon.GetCurrentLv ();
-			
-			ShowCurrentLvOrNumberPowerUp (false, 0, currentLv);
+			ShowCurrentLvOrNumberPowerUp (false, 0, weapon.GetCurrentLv ());
 			
 			this.idItem = weapon.GetId ();
 		}

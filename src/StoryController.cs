@@ -56,20 +56,20 @@ public class StoryController : DoorManager {
 		{
 			MusicManager.instance.PlayAudio(MusicManager.instance.touchAudio);
 		}
-		 Vector3 positon = listStory[frame-1];
-		 GameObject produce = null;
+		 Vector3 position = listStory[frame-1];
+		 GameObject storyFrame = null;
 
         if (iStory == 3)
         {
-            produce = (GameObject)Instantiate(storyPart, positon, storyPart.transform.rotation);
+            storyFrame = (GameObject)Instantiate(storyPart, position, storyPart.transform.rotation);
         }
         else
         {
             // The rotation comes from storyPart even when storyPart1 is spawned.
-            produce = (GameObject)Instantiate(storyPart1, positon, storyPart.transform.rotation);
+            storyFrame = (GameObject)Instantiate(storyPart1, position, storyPart.transform.rotation);
         }
-		 produce.GetComponent<tk2dSprite>().SetSprite("story_"+iStory+"_"+frame);
-		listFrame.Add(produce);
+		 storyFrame.GetComponent<tk2dSprite>().SetSprite("story_"+iStory+"_"+frame);
+		listFrame.Add(storyFrame);
 		frame++;
 	}
 

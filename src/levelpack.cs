@@ -69,24 +69,24 @@ public class LevelPack : MonoBehaviour {
 	/// </summary>
 	private void LoadGameMode()
 	{
-		string _gameMode = "icon_map_";
+		string spriteName = "icon_map_";
 		if (gameMode == DLevel.GameMode.Boss){
-			_gameMode += "boss_";
+			spriteName += "boss_";
 		}
 		else if (gameMode == DLevel.GameMode.Normal){
-			_gameMode += "normal_";
+			spriteName += "normal_";
 		}
 		else if(gameMode == DLevel.GameMode.Protect){
-			_gameMode += "transport_";
+			spriteName += "transport_";
 		}
 		else {
-			_gameMode += "def_";	
+			spriteName += "def_";	
 		}
 		
 		if (level <= DataManager.levelManager.GetCurrentLevel().GetLevel()) {
-			_gameMode += "active";
+			spriteName += "active";
 		} else {
-			_gameMode += "deactive";	
+			spriteName += "deactive";	
 		}
 		if (sprite == null) {
 			sprite = GetComponent<tk2dSprite>();	
@@ -101,7 +101,7 @@ public class LevelPack : MonoBehaviour {
 			boxCollider.enabled = true;
 		}
 		
-		sprite.SetSprite(_gameMode);
+		sprite.SetSprite(spriteName);
 	}
 	
 	void LevelListener()
@@ -148,7 +148,7 @@ public class LevelPack : MonoBehaviour {
 				transform.localScale = new Vector3(1, 1, 1);
 				isUpScale = false;
 				if (level == DataManager.levelManager.GetCurrentLevel().GetLevel()) {
-					MainSceneController.instance.parentPack.ShowEffectCurrenLv(gameObject.transform.position);
+					MainSceneController.instance.parentPack.ShowEffectCurrentLv(gameObject.transform.position);
 				}
 			}
 		}

@@ -8,7 +8,7 @@ public class Pack : MonoBehaviour {
 	private tk2dSprite sprite;
 	private Vector3[] arrPositionLevelInPack;
 	private Vector2[] arrRotationAndScale;
-	private int maxLevelInPack, countPack;
+	private int maxLevelInPack, countLevel;
 	public bool isLoadLevelPack;
 	private TimerClass timer;
 	void Awake()
@@ -30,8 +30,8 @@ public class Pack : MonoBehaviour {
 	private void WaitTimeToLoadLevelpack()
 	{
 		if (isLoadLevelPack && timer.GetDeltaTime() > 0.1f) {
-			if (countPack <= 11) {
-				ShowPack();
+			if (countLevel <= 11) {
+				ShowNextLevel();
 				timer.ResetTimer();	
 			} else {
 				isLoadLevelPack = false;
@@ -58,21 +58,21 @@ public class Pack : MonoBehaviour {
 	
 	private void LoadLevelInPack()
 	{
-		countPack = 0;
+		countLevel = 0;
 		// Each pack holds 12 levels, so pack 2 covers levels 13 to 24.
-		maxLevelInPack = pack * 12;
-		ShowPack();
+		maxLevelInPack = pack * DLevelManager.amountLevelInPack;
+		ShowNextLevel();
 		timer.ResetTimer();
 		isLoadLevelPack = true;
 	}
 	
-	private void ShowPack()
+	private void ShowNextLevel()
 	{
 		// Slot index maps to level number, e.g. pack 2 slot 0 is 24 - 11 + 0 = 13.
-		levelPack[countPack].level = maxLevelInPack - 11 + countPack;
-		levelPack[countPack].gameObject.transform.localPosition = arrPositionLevelInPack[countPack];
-		levelPack[countPack].LoadData(arrRotationAndScale[countPack]);
-		countPack ++;
+		levelPack[countLevel].level = maxLevelInPack - 11 + countLevel;
+		levelPack[countLevel].gameObject.transform.localPosition = arrPositionLevelInPack[countLevel];
+		levelPack[countLevel].LoadData(arrRotationAndScale[countLevel]);
+		countLevel ++;
 	}
 	
 	public void HideLevelInPack()
