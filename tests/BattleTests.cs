@@ -5,7 +5,7 @@ using T = DataManager.TypeMission;
 using S = GameController.State;
 
 /// <summary>
-/// Jobs J11 and J13–J17: the battle, run from GameController's start in the scene BattleScene builds.
+/// The battle, run from GameController's start in the scene BattleScene builds.
 /// </summary>
 public class BattleTests {
 
@@ -50,7 +50,7 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void J11_BriefingShowsTheMissionsAndBars_PlayStartsTheWaves() {
+	public void BriefingShowsTheMissionsAndBars_PlayStartsTheWaves() {
 		Fresh();
 		BattleScene.Load(1);
 		Assert.Equal(S.Mission, Game.state);
@@ -81,7 +81,7 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void J13_ASummonCostsLeadershipAndStartsTheCooldowns_TeammatesFightAndTakeTheAura() {
+	public void ASummonCostsLeadershipAndStartsTheCooldowns_TeammatesFightAndTakeTheAura() {
 		Fresh();
 		DataManager.unitManager.GetUnitById(2).Buy();
 		BattleScene.Load(1);
@@ -131,7 +131,7 @@ public class BattleTests {
 	[InlineData(7)]
 	[InlineData(8)]
 	[InlineData(9)]
-	public void J14_APowerUpDoesItsEffectUsesOneAndWaitsItsDelay(int id) {
+	public void APowerUpDoesItsEffectUsesOneAndWaitsItsDelay(int id) {
 		Fresh();
 		DPowerUp power = DataManager.powerupManager.GetPowerUpById(id);
 		power.Buy();
@@ -194,7 +194,7 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void J15_TheHauntsHalfAndTenthBringTheSpecialWaves_ItsEndWins() {
+	public void TheHauntsHalfAndTenthBringTheSpecialWaves_ItsEndWins() {
 		Fresh();
 		BattleScene.Load(1);
 		BattleScene.Play();
@@ -321,7 +321,7 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void J16_LevelUpPausesPlayOffersSkillsAndOneTapRaisesOne() {
+	public void LevelUpPausesPlayOffersSkillsAndOneTapRaisesOne() {
 		Fresh(1);
 		DCharacter character = DataManager.character;
 		character.PlusCurrentExp(85);
@@ -401,7 +401,7 @@ public class BattleTests {
 	}
 
 	[Fact]
-	public void J17_PauseStopsTimeResumeRestartsIt_RetryReloadsQuitLeaves() {
+	public void PauseStopsTimeResumeRestartsIt_RetryReloadsQuitLeaves() {
 		Fresh();
 		BattleScene.Load(1);
 		BattleScene.Play();

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J1: the catalogues load from src/Resources, progress written through DataManager is read back
+// The catalogues load from src/Resources, progress written through DataManager is read back
 // after DataManager.Reload, and battle stats stack equipment, set and skills.
 public class DataTests
 {

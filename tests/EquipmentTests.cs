@@ -54,7 +54,7 @@ static class ScreenScene {
 	}
 }
 
-// J5 (equipment screen) and J6 (upgrades and ring 2).
+// The equipment screen, its upgrades and ring 2.
 public class EquipmentTests {
 
 	EquipmentController eq;
@@ -113,7 +113,7 @@ public class EquipmentTests {
 	}
 
 	[Fact]
-	public void J5_SlotsShowTheHeroAndAGunIsBoughtEquippedAndUnequipped() {
+	public void SlotsShowTheHeroAndAGunIsBoughtEquippedAndUnequipped() {
 		Open(() => {
 			hero.PlusMoney(5000);
 			DataManager.equipmentManager.GetRingById(2).Buy();
@@ -173,7 +173,7 @@ public class EquipmentTests {
 	}
 
 	[Fact]
-	public void J6_UpgradeChargesOnceAndRing2UnlocksForJewels() {
+	public void UpgradeChargesOnceAndRing2UnlocksForJewels() {
 		Open(() => { hero.PlusMoney(1000); hero.PlusJewel(120); });
 		DWeapon pistol = DataManager.weaponManager.GetWeaponById(1);
 		int price = pistol.GetMoneyNeedUpgrade();

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job J12: the hero in battle, played through its gun buttons and hit by zombies in the scene
+/// The hero in battle, played through its gun buttons and hit by zombies in the scene
 /// BattleScene builds.
 /// </summary>
 public class HeroTests {
@@ -30,7 +30,7 @@ public class HeroTests {
 	}
 
 	[Fact]
-	public void J12_AGunTapCostsItsEnergy_HurtsTheZombieInRangeNotOneBeyond_CountsTheUseAndTheKill() {
+	public void AGunTapCostsItsEnergy_HurtsTheZombieInRangeNotOneBeyond_CountsTheUseAndTheKill() {
 		Fresh();
 		BattleScene.Load(1);
 		BattleScene.Play();
@@ -59,7 +59,7 @@ public class HeroTests {
 	}
 
 	[Fact]
-	public void J12_AHitCostsDamageLessDefence_DeathEndsTheBattleWithTheLosePopup() {
+	public void AHitCostsDamageLessDefence_DeathEndsTheBattleWithTheLosePopup() {
 		Fresh();
 		BattleScene.Load(1);
 		BattleScene.Play();
@@ -81,7 +81,7 @@ public class HeroTests {
 	}
 
 	[Fact]
-	public void J12_TheGunRules_DelayEnergyLaserAndShotgun() {
+	public void TheGunRules_DelayEnergyLaserAndShotgun() {
 		Fresh();
 		DWeapon pistol = DataManager.character.GetWeapon(1);
 		DWeapon shotgun = DataManager.weaponManager.GetWeaponById(4);

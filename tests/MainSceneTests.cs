@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs J3 (story), J4 (map and level choice), J8 (shop), J9 (skills) and J10 (quests), on scenes
+// The story, the map and level choice, the shop, skills and quests, on scenes
 // built here from the real components, wired as the MainScene and Story scenes wire them.
 public class MainSceneTests {
 
@@ -178,7 +178,7 @@ public class MainSceneTests {
 	static string Sprite(Component c) { return c.GetComponent<tk2dSprite>().spriteName; }
 	static string Txt(tk2dTextMesh t) { return t.text; }
 
-	// ---- J4: map and level choice ----
+	// ---- map and level choice ----
 
 	[Fact]
 	public void FirstRunLetsOnlyLevel1ThroughAfterTheTutorialScreen() {
@@ -295,7 +295,7 @@ public class MainSceneTests {
 		Assert.True(Goes("Unit"));
 	}
 
-	// ---- J3: story ----
+	// ---- story ----
 
 	static string[] Frames() {
 		return GameObject.FindGameObjectsWithTag("StoryFrame").Select(f => f.GetComponent<tk2dSprite>().spriteName).ToArray();
@@ -345,7 +345,7 @@ public class MainSceneTests {
 		Assert.True(Goes("MainScene"));
 	}
 
-	// ---- J8: shop ----
+	// ---- shop ----
 
 	[Fact]
 	public void ShopSellsGoldForJewelsAndJewelPacksGoToTheStore() {
@@ -376,7 +376,7 @@ public class MainSceneTests {
 		Assert.Equal("110", Txt(main.bar.txtJewel));
 	}
 
-	// ---- J9: skills ----
+	// ---- skills ----
 
 	[Fact]
 	public void SkillListShowsItsSkill() {
@@ -392,7 +392,7 @@ public class MainSceneTests {
 		Assert.Equal("1/" + skill.GetMaxlv(), Txt(main.skill.txtLv));
 	}
 
-	// ---- J10: quests ----
+	// ---- quests ----
 
 	static ItemQuest Row(DataManager.TypeQuest type) {
 		return main.popupQuest.arrItemQuest.First(i => i.gameObject.activeSelf && i.quest.GetTypeQuest() == type);

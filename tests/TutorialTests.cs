@@ -3,7 +3,7 @@ using Xunit;
 using S = GameController.State;
 
 /// <summary>
-/// Job J18: the battle tutorial of the first Ingame run, walked by playing its steps in the scene
+/// The battle tutorial of the first Ingame run, walked by playing its steps in the scene
 /// BattleScene builds.
 /// </summary>
 public class TutorialTests {
@@ -68,7 +68,7 @@ public class TutorialTests {
 	}
 
 	[Fact]
-	public void J18_AFirstRunWalksTheStepsByPlayingThem_ThenSavesTheTutorialAndLoadsLevel1WithoutIt() {
+	public void AFirstRunWalksTheStepsByPlayingThem_ThenSavesTheTutorialAndLoadsLevel1WithoutIt() {
 		CharState zombie = StartToStep4();
 		MainCharacter hero = Hero;
 		UIButtonTeammate teammate = UIController.instance.arrTeammateUI[0];
@@ -129,7 +129,7 @@ public class TutorialTests {
 	}
 
 	[Fact]
-	public void J18_DeathInTheTutorialShowsStep14ThenRestartsTheTutorial() {
+	public void DeathInTheTutorialShowsStep14ThenRestartsTheTutorial() {
 		StartToStep4();
 		GameController first = Game;
 		Hero.hp = 1;

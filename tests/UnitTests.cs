@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// J7: the units screen, built as the Unit scene wires it (ScreenScene in EquipmentTests.cs).
+// The units screen, built as the Unit scene wires it (ScreenScene in EquipmentTests.cs).
 public class UnitTests {
 
 	UnitSceneController scene;
@@ -39,7 +39,7 @@ public class UnitTests {
 	}
 
 	[Fact]
-	public void J7_ATappedUnitShowsItsStatsAndIsBoughtThenUpgradedWithTheEffect() {
+	public void ATappedUnitShowsItsStatsAndIsBoughtThenUpgradedWithTheEffect() {
 		Open(() => hero.PlusMoney(2000));
 		UnitInformation info = scene.unitInformation;
 		Assert.Equal("Brawler", info.txtNameUnit.text);
